@@ -77,7 +77,7 @@ public class ApplicationData : MonoBehaviour, IDownload {
 			TextDownloaded(PlayerPrefs.GetString(ConfigKey));
 		}
 
-		DownloadLib d = new DownloadLib (this as IDownload, this);
+		DownloadLib d = new DownloadLib (this, this as IDownload);
 		d.DownloadTextAsync ("https://cdn.game.example/ref/unity/text/config.txt?t=" + DateTime.UtcNow.ToShortDateString ());
 
 	}
@@ -220,6 +220,11 @@ public class ApplicationData : MonoBehaviour, IDownload {
 		}
 	}
 	
+	// The speed setting runs from -5 to 5; userSetting.hSpeedValue holds it as an int.
+	public class PlaneSpeed {
+		public const int NORMAL = 0;
+	}
+
 	public class MainMenuUrlParams {
 		public bool startSetting;
 		public void Reset() {

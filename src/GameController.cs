@@ -18,19 +18,19 @@ public class GameController : MonoBehaviour, IFbUtil
 	const string LOCAL_TOPSCORE_KEY = "LOCAL_TOPSCORE_KEY";
 	const string FB_PERMISSIONS_KEY = "FB_PERMISSIONS_KEY";
 
-	const string ACHIEVEMENT_BUMP_MASSACRER = "http://achievements.example/ref/facebook/achievements/bump/massacrer.html";
-	const string ACHIEVEMENT_BUMP_SLAYER = "http://achievements.example/ref/facebook/achievements/bump/slayer.html";
-	const string ACHIEVEMENT_BUMP_ASSASSIN = "http://achievements.example/ref/facebook/achievements/bump/assassin.html";
-	const string ACHIEVEMENT_BUMP_HUNTER = "http://achievements.example/ref/facebook/achievements/bump/hunter.html";
-	const string ACHIEVEMENT_TIME_INVINCIBLE = "http://achievements.example/ref/facebook/achievements/timesurvival/invincible.html";
-	const string ACHIEVEMENT_TIME_IMMORTAL = "http://achievements.example/ref/facebook/achievements/timesurvival/immortal.html";
-	const string ACHIEVEMENT_TIME_INVULNERABLE = "http://achievements.example/ref/facebook/achievements/timesurvival/invulnerable.html";
-	const string ACHIEVEMENT_TIME_UNBEATABLE = "http://achievements.example/ref/facebook/achievements/timesurvival/unbeatable.html";
-	const string ACHIEVEMENT_TIME_SURVIVOR = "http://achievements.example/ref/facebook/achievements/timesurvival/survivor.html";
-	const string ACHIEVEMENT_SCORE_GODLIKE = "http://achievements.example/ref/facebook/achievements/score/godlike.html";
-	const string ACHIEVEMENT_SCORE_RAMPAGE = "http://achievements.example/ref/facebook/achievements/score/rampage.html";
-	const string ACHIEVEMENT_SCORE_KILLINGSPREE = "http://achievements.example/ref/facebook/achievements/score/killingspree.html";
-	const string ACHIEVEMENT_SCORE_SHOOTER = "http://achievements.example/ref/facebook/achievements/score/shooter.html";
+	const string ACHIEVEMENT_BUMP_MASSACRER = ApplicationData.AchievementsUrl.Bump.MASSACRER;
+	const string ACHIEVEMENT_BUMP_SLAYER = ApplicationData.AchievementsUrl.Bump.SLAYER;
+	const string ACHIEVEMENT_BUMP_ASSASSIN = ApplicationData.AchievementsUrl.Bump.ASSASSIN;
+	const string ACHIEVEMENT_BUMP_HUNTER = ApplicationData.AchievementsUrl.Bump.HUNTER;
+	const string ACHIEVEMENT_TIME_INVINCIBLE = ApplicationData.AchievementsUrl.TimeSurvival.INVINCIBLE;
+	const string ACHIEVEMENT_TIME_IMMORTAL = ApplicationData.AchievementsUrl.TimeSurvival.IMMORTAL;
+	const string ACHIEVEMENT_TIME_INVULNERABLE = ApplicationData.AchievementsUrl.TimeSurvival.INVULNERABLE;
+	const string ACHIEVEMENT_TIME_UNBEATABLE = ApplicationData.AchievementsUrl.TimeSurvival.UNBEATABLE;
+	const string ACHIEVEMENT_TIME_SURVIVOR = ApplicationData.AchievementsUrl.TimeSurvival.SURVIVOR;
+	const string ACHIEVEMENT_SCORE_GODLIKE = ApplicationData.AchievementsUrl.Score.GODLIKE;
+	const string ACHIEVEMENT_SCORE_RAMPAGE = ApplicationData.AchievementsUrl.Score.RAMPAGE;
+	const string ACHIEVEMENT_SCORE_KILLINGSPREE = ApplicationData.AchievementsUrl.Score.KILLINGSPREEE;
+	const string ACHIEVEMENT_SCORE_SHOOTER = ApplicationData.AchievementsUrl.Score.SHOOTER;
 
 	public BackgroundManager flipShader;
 	public EasyButton pauseButton;

@@ -3,10 +3,7 @@ using System;
 using System.Text;
 using System.Collections;
 using System.Collections.Generic;
-using Facebook.MiniJSON;
 using CodeStage.AntiCheat.ObscuredTypes;
-using CodeStage.AntiCheat.Detectors;
-using Rivet.Util;
 
 public class MainMenuController : MonoBehaviour, IFbUtil
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DigitalRuby;
 
 /// <summary>
 /// Settings panel. It edits copies of the user settings and pushes them live. On close it writes

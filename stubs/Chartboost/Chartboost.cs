@@ -1,0 +1,62 @@
+// Stand-in for the Chartboost ad plug-in (ChartboostSDK): cached ads per kind and location, shows that open and close at once.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace ChartboostSDK
+{
+    public sealed class CBLocation
+    {
+        public static readonly CBLocation Default = new CBLocation("Default");
+        readonly string name;
+        CBLocation(string name) { this.name = name; }
+        public override string ToString() { return name; }
+    }
+
+    public static class Chartboost
+    {
+        public static event Action<CBLocation> didDisplayInterstitial, didDismissInterstitial, didClickInterstitial;
+        public static event Action<CBLocation> didDisplayMoreApps, didDismissMoreApps;
+        public static event Action<CBLocation> didDisplayRewardedVideo, didDismissRewardedVideo;
+
+        static readonly HashSet<string> cached = new HashSet<string>();
+        static bool autoCache, visible;
+
+        public static void setAutoCacheAds(bool autoCacheAds) { autoCache = autoCacheAds; }
+        public static void setShouldPrefetchVideoContent(bool prefetch) { }
+        public static bool isImpressionVisible() { return visible; }
+
+        public static void cacheInterstitial(CBLocation location) { cached.Add("interstitial " + location); }
+        public static void cacheMoreApps(CBLocation location) { cached.Add("more apps " + location); }
+        public static void cacheRewardedVideo(CBLocation location) { cached.Add("rewarded video " + location); }
+        public static bool hasInterstitial(CBLocation location) { return cached.Contains("interstitial " + location); }
+        public static bool hasMoreApps(CBLocation location) { return cached.Contains("more apps " + location); }
+        public static bool hasRewardedVideo(CBLocation location) { return cached.Contains("rewarded video " + location); }
+
+        public static void showInterstitial(CBLocation location) { Show("interstitial", location, didDisplayInterstitial, didDismissInterstitial); }
+        public static void showMoreApps(CBLocation location) { Show("more apps", location, didDisplayMoreApps, didDismissMoreApps); }
+        public static void showRewardedVideo(CBLocation location) { Show("rewarded video", location, didDisplayRewardedVideo, didDismissRewardedVideo); }
+
+        // An ad not cached yet is loaded first, as the plug-in does; it shows, closes, and the next is cached when auto-caching.
+        static void Show(string kind, CBLocation location, Action<CBLocation> displayed, Action<CBLocation> dismissed)
+        {
+            if (visible) return;
+            cached.Remove(kind + " " + location);
+            visible = true;
+            Debug.Log("Chartboost: " + kind + " shown at " + location);
+            if (displayed != null) displayed(location);
+            visible = false;
+            Debug.Log("Chartboost: " + kind + " closed at " + location);
+            if (dismissed != null) dismissed(location);
+            if (autoCache) cached.Add(kind + " " + location);
+        }
+
+        public static void ResetStandIn()
+        {
+            cached.Clear();
+            autoCache = visible = false;
+            didDisplayInterstitial = didDismissInterstitial = didClickInterstitial = null;
+            didDisplayMoreApps = didDismissMoreApps = didDisplayRewardedVideo = didDismissRewardedVideo = null;
+        }
+    }
+}

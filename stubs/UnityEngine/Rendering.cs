@@ -1,0 +1,108 @@
+// Stand-in for Unity's rendering and sound components (engine stand-in): Renderer, SpriteRenderer, Sprite, Texture, Texture2D, Material, Animator, AudioSource, ParticleSystem; nothing is drawn or heard, only state is kept.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+
+    public class Texture : Object
+    {
+        public virtual int width { get { return 0; } }
+        public virtual int height { get { return 0; } }
+    }
+
+    // A blank texture: size and name only.
+    public class Texture2D : Texture
+    {
+        int w, h;
+        public TextureFormat format;
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) { }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { w = width; h = height; this.format = format; }
+        public override int width { get { return w; } }
+        public override int height { get { return h; } }
+        public bool Resize(int width, int height) { w = width; h = height; return true; }
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
+        public Texture mainTexture;
+        public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
+        public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        public Vector2 pivot { get; private set; }
+        public float pixelsPerUnit { get; private set; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
+        {
+            // pivot given 0..1 of the rect, kept in pixels as Unity reports it
+            return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
+        }
+    }
+
+    public class Renderer : Component
+    {
+        bool on = true;
+        Material[] mats;
+        public bool enabled { get { return on; } set { on = value; } }
+        public string sortingLayerName = "Default";
+        public int sortingOrder;
+        public Material[] materials { get { return mats ?? (mats = new[] { new Material() }); } set { mats = value; } }
+        public Material material { get { return materials[0]; } set { materials = new[] { value }; } }
+        public Material sharedMaterial { get { return material; } set { material = value; } }
+        // In view of the main camera (orthographic, screen-sized): the object's position is inside it.
+        public bool isVisible
+        {
+            get
+            {
+                Camera cam = Camera.main;
+                if (!on || cam == null || !gameObject.activeInHierarchy) return false;
+                Vector3 lo = cam.ScreenToWorldPoint(new Vector3(0, 0, 0));
+                Vector3 hi = cam.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0));
+                Vector3 p = transform.position;
+                return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y;
+            }
+        }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+    }
+
+    public class ParticleSystemRenderer : Renderer { }
+
+    public class ParticleSystem : Component
+    {
+        bool playing;
+        public bool isPlaying { get { return playing; } }
+        public void Play() { playing = true; }
+        public void Stop() { playing = false; }
+    }
+
+    public class Animator : Behaviour
+    {
+        public float speed = 1f;
+        // The state last asked for by Play (stand-in detail for the host and tests).
+        public string CurrentState { get; private set; }
+        public void Play(string stateName) { CurrentState = stateName; }
+        public void Play(string stateName, int layer) { CurrentState = stateName; }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        bool playing;
+        // Plays until Stop; a disabled or inactive source neither plays nor starts.
+        public bool isPlaying { get { return playing && enabled && gameObject.activeInHierarchy; } }
+        public void Play()
+        {
+            if (!enabled || !gameObject.activeInHierarchy) { Debug.LogWarning("Can not play a disabled audio source"); return; }
+            playing = true;
+        }
+        public void Stop() { playing = false; }
+    }
+}
