@@ -11,10 +11,15 @@ public static partial class Scenes
 		target.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
 	}
 
+	static Sprite NewSprite(string name)
+	{
+		return Sprite.Create(Tex(name), new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f));
+	}
+
 	static SpriteRenderer SpriteObj(string name, GameObject parent, float x = 0, float y = 0)
 	{
 		SpriteRenderer sr = Add<SpriteRenderer>(name, parent);
-		sr.sprite = UnityEngine.Sprite.Create(Tex(name), new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f));
+		sr.sprite = NewSprite(name);
 		sr.transform.localPosition = new Vector3(x, y, 0);
 		return sr;
 	}
@@ -26,6 +31,14 @@ public static partial class Scenes
 		box.size = new Vector2(w, h);
 		box.center = new Vector2(0, cy);
 		return box;
+	}
+
+	static CircleCollider2D Circle(GameObject go, float r)
+	{
+		CircleCollider2D circle = go.AddComponent<CircleCollider2D>();
+		circle.isTrigger = true;
+		circle.radius = r;
+		return circle;
 	}
 
 	// An effect: a particle system with its renderer, sorted above the road, turned at random.
@@ -40,51 +53,33 @@ public static partial class Scenes
 		return fx;
 	}
 
-	// An enemy prefab: tag Enemy, a sprite, a body and a trigger; its script comes from the caller.
-	static GameObject EnemyPrefab(string name)
+	// An enemy prefab: tag Enemy, a sprite (seen for the explosion), a body, the spin when killed, its script.
+	static T EnemyPrefab<T>(string name, GameObject explosion, GameObject scorePopup) where T : Enemy
 	{
 		GameObject go = EngineHost.Prefab(name);
 		go.tag = "Enemy";
-		SpriteRenderer sr = go.AddComponent<SpriteRenderer>();
-		sr.sprite = UnityEngine.Sprite.Create(Tex(name), new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f));
+		go.AddComponent<SpriteRenderer>().sprite = NewSprite(name);
 		go.AddComponent<Rigidbody2D>();
 		go.AddComponent<RotatingBackground>();
-		return go;
-	}
-
-	static T EnemyScript<T>(GameObject go, GameObject explosion, GameObject scorePopup) where T : Enemy
-	{
 		T enemy = go.AddComponent<T>();
 		enemy.explosion = explosion;
 		enemy.globalScoreGameObj = scorePopup;
 		return enemy;
 	}
 
+	// A gift: swings as it falls, flies to the car on touch.
+	static GameObject Gift<T>(string name, GameObject explosion, GameObject popup) where T : EnemyGifts
+	{
+		GameObject go = EnemyPrefab<T>(name, explosion, popup).gameObject;
+		Circle(go, 0.3f);
+		go.AddComponent<RotatePendulum>();
+		return go;
+	}
+
 	static void Game()
 	{
-		// Prefabs: effects, the score pop-up, enemies and gifts.
-		GameObject explosion = Effect("Explosion");
-		GameObject collisionFx = Effect("CollisionEffect");
-		GameObject popup = EngineHost.Prefab("ScorePopup");
-		popup.AddComponent<Animator>();
-		popup.AddComponent<AnimateOnEnable>();
-
-		GameObject truck = EnemyPrefab("Truck");
-		Trigger(truck, 0.9f, 2.1f);
-		truck.AddComponent<AudioSource>();
-		truck.AddComponent<PlayAudioPlayerDistance>().playerDistance = 4f;
-		EnemyScript<EnemyTruck>(truck, explosion, popup).spotLight = Obj("TruckSpotLight", truck);
-		GameObject dragon = EnemyPrefab("Dragon");
-		Trigger(dragon, 0.9f, 1.2f);
-		dragon.AddComponent<AudioSource>();
-		EnemyScript<EnemyDragon>(dragon, explosion, popup);
-		GameObject ufo = EnemyPrefab("Ufo");
-		ufo.AddComponent<CircleCollider2D>().radius = 0.4f;
-		EnemyScript<EnemyUfo>(ufo, explosion, popup);
-
-		GameObject coin = Gift<EnemyCoin>("Coin", explosion, popup);
-		GameObject star = Gift<EnemyStar>("StarGift", explosion, popup);
-		GameObject magnet = Gift<EnemyGiftMagnet>("MagnetGift", explosion, popup);
+		GameObject[] prefabs = GamePrefabs();
+		GameObject explosion = prefabs[0], collisionFx = prefabs[1];
 
 		// The controller first, so its Awake lays out the planes before the help plane's OnEnable.
 		GameObject gcObj = Obj("GameController", null, "GameController");
@@ -100,7 +95,7 @@ public static partial class Scenes
 		bg1.gameObject.AddComponent<SpriteResize>();
 		bg2.gameObject.AddComponent<SpriteResize>();
 		RoadBgInitializer bgInit = Add<RoadBgInitializer>("RoadBgInitializer");
-		bgInit.beach = UnityEngine.Sprite.Create(Tex("beach"), new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f));
+		bgInit.beach = NewSprite("beach");
 		bgInit.bg1 = bg1; bgInit.bg2 = bg2;
 		SpriteRenderer nightOverlay = SpriteObj("NightOverlay", null);
 		foreach (float x in new float[] { -2.4f, 2.4f })
@@ -134,7 +129,7 @@ public static partial class Scenes
 		PlayerController player = car.AddComponent<PlayerController>();
 		player.explosion = explosion;
 		player.collisionAnimator = collision;
-		player.collisionAudioSource = collision.gameObject.AddComponent<AudioSource>();
+		player.collisionAudioSource = car.AddComponent<AudioSource>();
 		// The finger holds the car from below: the handle covers the car and the road under it.
 		player.drag = Obj("DragHandle", car);
 		player.drag.transform.localPosition = new Vector3(0, 0, -0.1f); // nearer the camera: picked before the car
@@ -144,11 +139,11 @@ public static partial class Scenes
 		GameObject spawner = Obj("EnemySpawner");
 		spawner.transform.position = new Vector3(0, 6.5f, 0);
 		EnemySpawner enemies = spawner.AddComponent<EnemySpawner>();
-		enemies.enemies = new GameObject[] { truck, dragon, ufo };
+		enemies.enemies = new GameObject[] { prefabs[2], prefabs[3], prefabs[4] };
 		enemies.enemyWeight = new int[] { 1, 1, 3 };
 		CoinSpawner coins = Add<CoinSpawner>("CoinSpawner");
 		coins.transform.position = new Vector3(0, 6f, 0);
-		coins.enemies = new GameObject[] { coin, star, magnet };
+		coins.enemies = new GameObject[] { prefabs[5], prefabs[6], prefabs[7] };
 		coins.enemyWeight = new int[] { 18, 1, 1 };
 
 		// Day and night.
@@ -178,7 +173,7 @@ public static partial class Scenes
 		Button("NoThanks", continuePlane, gcObj, "GameOver");
 		BuyCoinsPlane buyCoins = Add<BuyCoinsPlane>("BuyCoinsPlane", gcObj);
 		buyCoins.mySkin = new GUISkin();
-		buyCoins.closeButtonTexture = Tex("close");
+		buyCoins.closeButtonTexture = Tex("Close");
 
 		// Game over: the panels, replay, menu and the video buttons.
 		GameObject gameOver = Obj("GameOverPlane", gcObj);
@@ -196,7 +191,7 @@ public static partial class Scenes
 		SetField(goc, "bgroundSpriteColor", SpriteObj("GameOverBgColor", gameOver));
 		SetField(goc, "scoreGUI", Text("GameOverScore", gameOver, 0.5f, 0.8f));
 		GUIText replayText = Text("ReplayText", gameOver, 0.5f, 0.3f);
-		replayText.text = "Replay";
+		replayText.text = "Share your replay";
 		SetField(goc, "everyPlayReplayText", replayText);
 
 		// The help plane, built active and after the controller: its OnEnable stops time for a new
@@ -216,6 +211,16 @@ public static partial class Scenes
 		HitGuiElement settingHit = settingIcon.gameObject.AddComponent<HitGuiElement>();
 		settingHit.reciever = help;
 		settingHit.methodName = "SettingButtonPressed";
+		// Its close button: a GUITexture button on unscaled time, since time stops under the help.
+		GUITexture closeIcon = Add<GUITexture>("HelpClose", help);
+		closeIcon.transform.position = new Vector3(0.9f, 0.92f, 0);
+		closeIcon.transform.localScale = new Vector3(0.1f, 0.06f, 1);
+		WelrinorButton close = closeIcon.gameObject.AddComponent<WelrinorButton>();
+		close.myGuiTexture = closeIcon;
+		close.normal = Tex("close");
+		close.hover = Tex("closeHover");
+		close.reciever = help;
+		close.methodName = "CloseButtonPressed";
 
 		gc.flipShader = bgManager;
 		gc.gameOverPlane = gameOver;
@@ -229,13 +234,33 @@ public static partial class Scenes
 		gc.enemySpawner = spawner;
 	}
 
-	// A gift: tag Enemy, swinging as it falls, flying to the car on touch.
-	static GameObject Gift<T>(string name, GameObject explosion, GameObject popup) where T : EnemyGifts
+	// The prefabs, built once as assets are (again after a fresh world destroyed them): explosion,
+	// collision effect, truck, dragon, UFO, coin, star, magnet.
+	static GameObject[] gamePrefabs;
+	static GameObject[] GamePrefabs()
 	{
-		GameObject go = EnemyPrefab(name);
-		go.AddComponent<CircleCollider2D>().radius = 0.3f;
-		go.AddComponent<RotatePendulum>();
-		EnemyScript<T>(go, explosion, popup);
-		return go;
+		if (gamePrefabs != null && Array.TrueForAll(gamePrefabs, p => p != null)) return gamePrefabs;
+		GameObject explosion = Effect("Explosion");
+		GameObject collisionFx = Effect("CollisionEffect");
+		GameObject popup = EngineHost.Prefab("ScorePopup");
+		popup.AddComponent<Animator>();
+		popup.AddComponent<AnimateOnEnable>();
+
+		EnemyTruck truck = EnemyPrefab<EnemyTruck>("Truck", explosion, popup);
+		Trigger(truck.gameObject, 0.9f, 2.1f);
+		truck.gameObject.AddComponent<AudioSource>();
+		truck.gameObject.AddComponent<PlayAudioPlayerDistance>().playerDistance = 4f; // the horn
+		truck.spotLight = Obj("TruckSpotLight", truck.gameObject);
+		EnemyDragon dragon = EnemyPrefab<EnemyDragon>("Dragon", explosion, popup);
+		Trigger(dragon.gameObject, 0.9f, 1.2f);
+		dragon.gameObject.AddComponent<AudioSource>();
+		EnemyUfo ufo = EnemyPrefab<EnemyUfo>("Ufo", explosion, popup);
+		Circle(ufo.gameObject, 0.4f);
+
+		GameObject coin = Gift<EnemyCoin>("Coin", explosion, popup);
+		GameObject star = Gift<EnemyStar>("StarGift", explosion, popup);
+		GameObject magnet = Gift<EnemyGiftMagnet>("MagnetGift", explosion, popup);
+
+		return gamePrefabs = new GameObject[] { explosion, collisionFx, truck.gameObject, dragon.gameObject, ufo.gameObject, coin, star, magnet };
 	}
 }

@@ -114,9 +114,10 @@ public static class Program
 		}
 		foreach (GUI.GUIControl c in GUI.LastPass)
 		{
-			if (c.kind == "toggle") lines.Add("toggle " + (c.on ? "on " : "off ") + c.text);
+			string text = c.text.Replace("\n", "\\n");
+			if (c.kind == "toggle") lines.Add("toggle " + (c.on ? "on " : "off ") + text);
 			else if (c.kind == "slider") lines.Add("slider " + c.value.ToString(CultureInfo.InvariantCulture));
-			else lines.Add(c.kind + " " + c.text);
+			else lines.Add(c.kind + " " + text);
 		}
 		return lines;
 	}

@@ -112,6 +112,7 @@ public static partial class Scenes
 		iab.googlePlay = new OpenIABState.GooglePlay();
 		ShoppingPlane shop = Add<ShoppingPlane>("ShoppingPlane", iab.gameObject);
 		shop.restoreButton = Button("Restore", shop.gameObject, shop.gameObject, "RestoreTransactions");
+		shop.restoreButton.enable = false; // ShoppingPlane turns it on only on iOS
 		shop.closeButtonTexture = Tex("Close");
 		Add<AdvManager>("AdvManager");
 		Add<ChartBoostListener>("ChartBoostListener");
@@ -154,6 +155,11 @@ public static partial class Scenes
 
 		GUITexture pic = Add<GUITexture>("ProfilePic", menu, "ProfilePic");
 		pic.texture = Tex("profile");
+		pic.transform.position = new Vector3(0.1f, 0.85f, 0);
+		pic.transform.localScale = new Vector3(0.15f, 0.1f, 1);
+		AspectRatioMaintainer square = pic.gameObject.AddComponent<AspectRatioMaintainer>(); // the picture is 100 x 100
+		square.origWidth = 100; square.origHeight = 100;
+		SpriteObj("Title", menu, 0, 3.2f).gameObject.AddComponent<AlightLeft>(); // the title sprite, kept at the left edge
 		Text("UserName", menu, 0.3f, 0.85f).tag = "MainMenuUserNameLabel";
 		ScoreText("TopScore", menu);
 		CoinCounter(menu);
@@ -167,7 +173,9 @@ public static partial class Scenes
 		board.mySkin = new GUISkin();
 		GameObject footer = Obj("Footer", menu);
 		footer.AddComponent<Footer>();
-		Text("FooterText", footer, 0.5f, 0.03f).gameObject.AddComponent<AnimateGuiText>();
+		GUIText footerText = Text("FooterText", footer, 0.5f, 0.03f);
+		footerText.transform.localScale = new Vector3(1, 0.06f, 1); // the bottom strip, where a tap opens the link
+		footerText.gameObject.AddComponent<AnimateGuiText>();
 
 		ToggleAudio music = Add<ToggleAudio>("Music");
 		music.gameObject.AddComponent<AudioSource>();
@@ -180,6 +188,7 @@ public static partial class Scenes
 		setting.playerLightManager = car.GetComponent<LightManager>();
 		setting.playerController = car;
 		setting.closeButtonTexture = Tex("Close");
+		setting.subHeading = ""; // Setting sets only its heading
 		setting.parentPlane = menu;
 		Achievements achievements = Add<Achievements>("AchievementPlane", null, "AchievementPlane");
 		achievements.closeButtonTexture = Tex("Close");
@@ -192,7 +201,8 @@ public static partial class Scenes
 		GameObject car = Obj("DemoCar");
 		car.AddComponent<InputMonoBehaviour>();
 		car.AddComponent<SpriteRenderer>();
-		Collision collision = car.AddComponent<Collision>();
+		car.AddComponent<Rigidbody2D>(); // PlayerController sets its velocity each frame
+		Collision collision = Add<Collision>("CollisionAnim", car); // it hides its own object until a bump
 		collision.collisionPrefab = EngineHost.Prefab("CollisionEffect");
 		LightManager lights = car.AddComponent<LightManager>();
 		lights.headLight = Obj("HeadLight", car);

@@ -400,11 +400,9 @@ public class FbUtil {
         FB.API("/me/achievements", HttpMethod.POST, PostAchievementCallBack, form);
     }
     private void PostAchievementCallBack(FBResult result) {
-        // Any non-empty body without an error counts as success. The result goes through
-        // PostScoreSuccess, so the controller cannot tell an achievement result from a score
-        // result.
+        // Any non-empty body without an error counts as success.
         var success = (string.IsNullOrEmpty(result.Error) && !(string.IsNullOrEmpty(result.Text)));
-        gameController.PostScoreSuccess(success, getErrorCode(success, result.Error));
+        gameController.PostAchievementSuccess(success, getErrorCode(success, result.Error));
     }
 
     public void GetScore() {

@@ -424,6 +424,7 @@ public class GameController : MonoBehaviour, IFbUtil
 		gameOverPlane.SetActive (true);
 		guiPlane.SetActive (false);
 		layoverPlane.SetActive (false);
+		continuePlane.SetActive (false);
 
 		timeOfPlay = Time.time - timeStart;
 		// The game state is filled in before SaveResults, because the game over screen reads these

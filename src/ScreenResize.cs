@@ -14,6 +14,18 @@ public class ScreenResize : Welrinor.WelrinorSingleton<ScreenResize> {
     // Delegate this will be used as the event handler 
     public delegate void ScreenResizedDelegate();
 
+    // Raises ScreenResized when the screen's size changes (not at the first frame).
+    void Update()
+    {
+        if (screenWidth == Screen.width && screenHeight == Screen.height)
+            return;
+        bool resized = screenWidth > 0;
+        screenWidth = Screen.width;
+        screenHeight = Screen.height;
+        if (resized && ScreenResized != null)
+            ScreenResized();
+    }
+
     #region SCREEN RESIZED EVENT
     // keep a reference to the delegate
     // and destroy it on destroy

@@ -48,6 +48,17 @@ public class WelrinorButton : MonoBehaviour
     
     void Update()
     {
+        for (int i = 0; i < Input.touchCount; ++i)
+        {
+            if (Input.GetTouch(i).phase.Equals(TouchPhase.Began))
+            {
+                SomeGuiElementPressed(Input.GetTouch(i).position, true);
+            }
+            if (Input.GetTouch(i).phase.Equals(TouchPhase.Ended))
+            {
+                SomeGuiElementPressed(Input.GetTouch(i).position, false);
+            }
+        }
     }
 
     void FingerIsUp()

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -17,12 +19,38 @@ public static class World
 		Data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Data);
 		if (prefs.Length > 0) File.WriteAllLines(Path.Combine(Data, "PlayerPrefs.txt"), prefs);
+		FreshProcess();
 		Program.Start(Data);
+	}
+
+	// As a new process: the game's statics back to their first values, the plug-ins' stand-ins new.
+	static void FreshProcess()
+	{
+		foreach (Type type in typeof(ApplicationData).Assembly.GetTypes())
+		{
+			if (type.ContainsGenericParameters) continue;
+			foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
+			if (type.TypeInitializer == null) continue;
+			// Reflection's Invoke does not run a type initializer again; a call from IL does.
+			DynamicMethod rerun = new DynamicMethod("rerun", null, Type.EmptyTypes, type.Module, true);
+			ILGenerator il = rerun.GetILGenerator();
+			il.Emit(OpCodes.Call, type.TypeInitializer);
+			il.Emit(OpCodes.Ret);
+			((Action)rerun.CreateDelegate(typeof(Action)))();
+		}
+		FB.ResetStandIn();
+		OnePF.OpenIAB.ResetStandIn();
+		Everyplay.ResetStandIn();
+		ChartboostSDK.Chartboost.ResetStandIn();
+		UnityEngine.Advertisements.Advertisement.ResetStandIn();
+		EasyTouch.ResetStandIn();
 	}
 
 	// Starts again on the same data folder, as the next launch of the app.
 	public static void Restart()
 	{
+		FreshProcess();
 		Program.Start(Data);
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for the Chartboost ad plug-in (ChartboostSDK): cached ads per kind and location, shows that open and close at once.
+// Stand-in for the Chartboost ad plug-in (ChartboostSDK): cached ads per kind and location, shows that stay on screen until the next frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -37,7 +37,8 @@ namespace ChartboostSDK
         public static void showMoreApps(CBLocation location) { Show("more apps", location, didDisplayMoreApps, didDismissMoreApps); }
         public static void showRewardedVideo(CBLocation location) { Show("rewarded video", location, didDisplayRewardedVideo, didDismissRewardedVideo); }
 
-        // An ad not cached yet is loaded first, as the plug-in does; it shows, closes, and the next is cached when auto-caching.
+        // An ad not cached yet is loaded first, as the plug-in does; it shows, stays on screen through the next frame's
+        // Updates, closes in that frame's LateUpdate, and the next is cached when auto-caching.
         static void Show(string kind, CBLocation location, Action<CBLocation> displayed, Action<CBLocation> dismissed)
         {
             if (visible) return;
@@ -45,16 +46,40 @@ namespace ChartboostSDK
             visible = true;
             Debug.Log("Chartboost: " + kind + " shown at " + location);
             if (displayed != null) displayed(location);
-            visible = false;
-            Debug.Log("Chartboost: " + kind + " closed at " + location);
-            if (dismissed != null) dismissed(location);
-            if (autoCache) cached.Add(kind + " " + location);
+            if (screen == null)
+            {
+                screen = new GameObject("Chartboost").AddComponent<AdScreen>();
+                UnityEngine.Object.DontDestroyOnLoad(screen.gameObject);
+            }
+            screen.shownAt = Time.realtimeSinceStartup;
+            screen.close = () =>
+            {
+                visible = false;
+                Debug.Log("Chartboost: " + kind + " closed at " + location);
+                if (dismissed != null) dismissed(location);
+                if (autoCache) cached.Add(kind + " " + location);
+            };
+        }
+
+        static AdScreen screen;
+        class AdScreen : MonoBehaviour
+        {
+            internal float shownAt;
+            internal Action close;
+            void LateUpdate()
+            {
+                if (close == null || Time.realtimeSinceStartup <= shownAt) return;
+                Action c = close;
+                close = null;
+                c();
+            }
         }
 
         public static void ResetStandIn()
         {
             cached.Clear();
             autoCache = visible = false;
+            screen = null;
             didDisplayInterstitial = didDismissInterstitial = didClickInterstitial = null;
             didDisplayMoreApps = didDismissMoreApps = didDisplayRewardedVideo = didDismissRewardedVideo = null;
         }

@@ -37,6 +37,9 @@ public static class FB
     static JSONArray achievements = new JSONArray();
     static JSONArray photos = new JSONArray();
     static long lastId = 1000;
+    // Graph answers come back over the network: they are delivered in the next frame's Update.
+    static readonly List<Action> answers = new List<Action>();
+    static GraphAnswers courier;
 
     public static string AppId { get { return "100000000000001"; } }
     public static bool IsLoggedIn { get { return loggedIn; } }
@@ -51,6 +54,8 @@ public static class FB
         achievements = new JSONArray();
         photos = new JSONArray();
         lastId = 1000;
+        answers.Clear();
+        courier = null;
     }
 
     public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null, string authResponse = null)
@@ -95,7 +100,25 @@ public static class FB
     {
         FBResult result = Answer(query ?? "", method, formData);
         if (FBSettings.Logging) Debug.Log("FB.API " + method + " " + query + ": " + (result.Error ?? result.Text));
-        if (callback != null) callback(result);
+        if (callback == null) return;
+        answers.Add(() => callback(result));
+        if (courier == null)
+        {
+            var go = new GameObject("FacebookGraphAnswers");
+            UnityEngine.Object.DontDestroyOnLoad(go);
+            courier = go.AddComponent<GraphAnswers>();
+        }
+    }
+
+    internal static void Deliver()
+    {
+        Action[] due = answers.ToArray();
+        answers.Clear();
+        foreach (Action a in due)
+        {
+            try { a(); }
+            catch (Exception e) { Debug.LogException(e); }
+        }
     }
 
     static FBResult Answer(string query, HttpMethod method, WWWForm form)
@@ -207,4 +230,9 @@ public static class FB
         return Error("400 Bad Request: (#100) Unsupported " + method + " request: " + query);
     }
     static void Reply(FacebookDelegate callback, JSONNode json) { if (callback != null) callback(new FBResult(json.ToString())); }
+}
+
+class GraphAnswers : MonoBehaviour
+{
+    void Update() { FB.Deliver(); }
 }
