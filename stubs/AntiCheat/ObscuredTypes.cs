@@ -40,7 +40,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         // The stored (encrypted) form.
         public void SetEncrypted(string encrypted) { hidden = encrypted; }
-        public string GetEncrypted() { return hidden; }
 
         public static implicit operator ObscuredString(string value) { return value == null ? null : new ObscuredString(value); }
         public static implicit operator string(ObscuredString o) { return (object)o == null ? null : o.Xor(o.hidden); }

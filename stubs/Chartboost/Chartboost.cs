@@ -30,7 +30,6 @@ namespace ChartboostSDK
         public static void cacheMoreApps(CBLocation location) { cached.Add("more apps " + location); }
         public static void cacheRewardedVideo(CBLocation location) { cached.Add("rewarded video " + location); }
         public static bool hasInterstitial(CBLocation location) { return cached.Contains("interstitial " + location); }
-        public static bool hasMoreApps(CBLocation location) { return cached.Contains("more apps " + location); }
         public static bool hasRewardedVideo(CBLocation location) { return cached.Contains("rewarded video " + location); }
 
         public static void showInterstitial(CBLocation location) { Show("interstitial", location, didDisplayInterstitial, didDismissInterstitial); }

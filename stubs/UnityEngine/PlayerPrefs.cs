@@ -23,7 +23,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteKey(string key) { if (values.Remove(key)) { order.Remove(key); Save(); } }
-        public static void DeleteAll() { values.Clear(); order.Clear(); Save(); }
 
         static void Set(string key, object value)
         {

@@ -20,15 +20,12 @@ namespace UnityEngine
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) { w = width; h = height; this.format = format; }
         public override int width { get { return w; } }
         public override int height { get { return h; } }
-        public bool Resize(int width, int height) { w = width; h = height; return true; }
     }
 
     public class Material : Object
     {
         readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-        public Texture mainTexture;
         public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
-        public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
     }
 
     public class Sprite : Object
