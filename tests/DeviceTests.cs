@@ -55,8 +55,9 @@ public class DeviceTests
 	[Fact]
 	public void InterstitialOrderAndSpendLimit()
 	{
-		World.Start("LocalAnalytics.ItemsPurchased\tf\t5");
+		World.Start();
 		World.Run("wait 7");
+		World.Buy(OpenIABState.Items.COINS_100k, "04.99$");
 		AdvManager.instance.ShowInterstitial();
 		Assert.True(World.Logged("Cannot show to good user"));
 		Assert.Equal(0, Count(Shown));
@@ -97,7 +98,7 @@ public class DeviceTests
 		inter = AdElement(true, false);
 		World.Run("wait 4");
 		Assert.True(inter != null);
-		LocalAnalytics.instance.getEvent(LocalAnalytics.ProfilerEventType.ITEMS_PURCHASED).Set(5);
+		World.Buy(OpenIABState.Items.COINS_100k, "04.99$");
 		inter = AdElement(true, false);
 		World.Run("frames 1");
 		Assert.True(inter == null);

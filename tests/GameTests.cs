@@ -220,7 +220,7 @@ public class GameTests
 	{
 		World.Start();
 		World.Run("wait 7");
-		App().InventoryHasExtraLife = true;
+		World.Buy(OpenIABState.Items.POWER_EXTRALIFE, "02.99$");
 		World.Run("click EnterGame", "tap 288 500", "wait 2");
 		PutOnCar("Truck");
 		Assert.True(Has("label Using Extra Life Forever"));

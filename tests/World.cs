@@ -59,6 +59,13 @@ public static class World
 		foreach (string c in commands) Program.Run(c);
 	}
 
+	// Buys an item in the menu's shop as a player does, through a purchase that the test's own store lets through.
+	public static void Buy(string sku, string price)
+	{
+		OnePF.OpenIAB.TestMakePurchase(sku, null, "1234.5678.9");
+		Run("click Shop", "click " + price, "wait 1", "click Close");
+	}
+
 	public static List<string> Screen()
 	{
 		return Program.ScreenLines();
