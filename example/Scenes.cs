@@ -105,7 +105,7 @@ public static class Scenes
 		Add<TipManager>("TipManager");
 		Add<Tip>("Tip").tipSkin = new GUISkin();
 		Add<Dialog>("Dialog").dialogSkin = new GUISkin();
-		Add<Toast>("Toast");
+		SetField(Add<Toast>("Toast"), "mySkin", new GUISkin());
 		ShoppingItemList items = Add<ShoppingItemList>("ShoppingItemList");
 		items.coinImage = Tex("coin");
 		items.extralifeImage = Tex("extralife");

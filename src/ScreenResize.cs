@@ -18,12 +18,16 @@ public class ScreenResize : Welrinor.WelrinorSingleton<ScreenResize> {
     void Update()
     {
         if (screenWidth == Screen.width && screenHeight == Screen.height)
+        {
             return;
+        }
         bool resized = screenWidth > 0;
         screenWidth = Screen.width;
         screenHeight = Screen.height;
         if (resized && ScreenResized != null)
+        {
             ScreenResized();
+        }
     }
 
     #region SCREEN RESIZED EVENT

@@ -2,7 +2,6 @@ using UnityEngine;
 
 // A short message without buttons that survives scene loads and hides itself when its time is up.
 public class Toast : LayoverDialog {
-	public GUISkin toastSkin;
 	public delegate void ToastCompletedDelegate();
 	public event ToastCompletedDelegate ToastCompleted;
 
@@ -26,7 +25,6 @@ public class Toast : LayoverDialog {
 		else{
 			DontDestroyOnLoad(this.gameObject);
 			instance = this;
-			mySkin = toastSkin;
 			message = string.Empty;
 			width = defaultToastWidth;
 			height = defaultToastHeight;

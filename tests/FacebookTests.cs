@@ -49,6 +49,7 @@ public class FacebookTests
 		Assert.Equal(600, CoinManager.instance.GetCoins());
 		Assert.Equal("True", PlayerPrefs.GetString("FB_PERMISSIONS_KEY"));
 		Assert.True(ApplicationData.instance.fbPermission.hasAllFbPermissions());
+		FB.Logout();
 		World.Restart();
 		World.Run("wait 3", "click FbLogin", "wait 0.5");
 		Assert.Equal(600, CoinManager.instance.GetCoins());
@@ -139,6 +140,21 @@ public class FacebookTests
 		Assert.NotEqual(first, posted[1]["data"]["achievement"]["url"].Value);
 		Assert.Equal(2, ApplicationData.instance.CountUnlockedAchievements());
 		Assert.True(ApplicationData.instance.fbPermission.write);
+	}
+
+	[Fact]
+	public void TheNextStartSignsInWithTheKeptSessionScoreAndAchievements()
+	{
+		Menu();
+		World.Run("click FbLogin", "wait 0.5", "click EnterGame");
+		long score = PlayRound(320);
+		int posted = Graph("achievements").Count;
+		World.Restart();
+		World.Run("wait 7");
+		List<string> screen = World.Screen();
+		Assert.Contains("text UserName: " + Utility.Truncate(Environment.UserName, 9), screen);
+		Assert.Contains("text TopScoreText: " + score, screen);
+		Assert.True(posted > 0 && Graph("achievements").Count == posted);
 	}
 
 	[Fact]

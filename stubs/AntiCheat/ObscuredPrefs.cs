@@ -32,12 +32,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             catch (Exception) { return null; }
         }
 
-        public static void SetString(string key, string value) { Write(key, value ?? ""); }
         public static void SetInt(string key, int value) { Write(key, value.ToString(Inv)); }
         public static void SetLong(string key, long value) { Write(key, value.ToString(Inv)); }
         public static void SetFloat(string key, float value) { Write(key, value.ToString("R", Inv)); }
-
-        public static string GetString(string key, string defaultValue = "") { return Read(key) ?? defaultValue; }
 
         // Numbers read back whichever numeric Set stored them.
         public static long GetLong(string key, long defaultValue = 0)
@@ -57,7 +54,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return s != null && double.TryParse(s, NumberStyles.Float, Inv, out d) ? (float)d : defaultValue;
         }
 
-        public static bool HasKey(string key) { return PlayerPrefs.HasKey(key); }
         public static void DeleteKey(string key) { PlayerPrefs.DeleteKey(key); }
     }
 }

@@ -5,7 +5,6 @@ using UnityEngine;
 
 public class Gesture
 {
-    public int fingerIndex;
     public Vector2 position;
     public Vector2 deltaPosition;
     public GameObject pickObject;
@@ -57,7 +56,7 @@ public class EasyTouch : MonoBehaviour
                 continue;
             }
             if (!picked.TryGetValue(t.fingerId, out obj)) continue;
-            Gesture g = new Gesture { fingerIndex = t.fingerId, position = t.position, deltaPosition = t.deltaPosition, pickObject = obj };
+            Gesture g = new Gesture { position = t.position, deltaPosition = t.deltaPosition, pickObject = obj };
             if (t.phase == TouchPhase.Moved)
             {
                 if (dragging.Add(t.fingerId) && On_DragStart != null) On_DragStart(g);

@@ -1,14 +1,17 @@
-// Stand-in for the Facebook SDK for Unity: sign-in of the local user and an in-memory Graph API answering the game's queries.
+// Stand-in for the Facebook SDK for Unity: sign-in of the local user and a small Graph API answering the game's queries,
+// kept in Facebook.json beside PlayerPrefs.txt so that the session and the user's data last between launches.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Text;
+using System.Text.Json.Nodes;
 using Facebook;
-using SimpleJSON;
 using UnityEngine;
 
 namespace Facebook
 {
-    public enum HttpMethod { GET, POST, DELETE }
+    public enum HttpMethod { GET, POST }
 }
 
 public delegate void FacebookDelegate(FBResult result);
@@ -31,69 +34,72 @@ public static class FB
 {
     const string LocalId = "1";
     const string AppName = "App";
-    static bool loggedIn;
-    static readonly List<string> granted = new List<string>();
-    static long? score;
-    static JSONArray achievements = new JSONArray();
-    static JSONArray photos = new JSONArray();
-    static long lastId = 1000;
+    // Whether signed in, the granted permissions, the user's score, posted achievements and photos, the last id given out.
+    static JsonObject graph = NewGraph();
     // Graph answers come back over the network: they are delivered in the next frame's Update.
     static readonly List<Action> answers = new List<Action>();
     static GraphAnswers courier;
 
     public static string AppId { get { return "100000000000001"; } }
-    public static bool IsLoggedIn { get { return loggedIn; } }
-    public static string UserId { get { return loggedIn ? LocalId : ""; } }
+    public static bool IsLoggedIn { get { return (bool)graph["signedIn"]; } }
+    public static string UserId { get { return IsLoggedIn ? LocalId : ""; } }
 
-    // For tests: a fresh graph, nobody signed in.
+    static JsonObject NewGraph()
+    {
+        return new JsonObject { ["signedIn"] = false, ["granted"] = new JsonArray(), ["score"] = null,
+            ["achievements"] = new JsonArray(), ["photos"] = new JsonArray(), ["lastId"] = 1000L };
+    }
+
+    static string GraphFile { get { return Path.Combine(Application.persistentDataPath ?? "", "Facebook.json"); } }
+    static void Save() { File.WriteAllText(GraphFile, graph.ToJsonString()); }
+    static JsonArray Granted { get { return graph["granted"].AsArray(); } }
+    static bool IsGranted(string permission) { return Granted.Any(p => (string)p == permission); }
+
+    // For tests: nothing read yet, as in a new process.
     public static void ResetStandIn()
     {
-        loggedIn = false;
-        granted.Clear();
-        score = null;
-        achievements = new JSONArray();
-        photos = new JSONArray();
-        lastId = 1000;
+        graph = NewGraph();
         answers.Clear();
         courier = null;
     }
 
-    public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null, string authResponse = null)
+    public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null)
     {
+        graph = File.Exists(GraphFile) ? JsonNode.Parse(File.ReadAllText(GraphFile)).AsObject() : NewGraph();
         if (onInitComplete != null) onInitComplete();
     }
 
     public static void Login(string scope = "", FacebookDelegate callback = null)
     {
-        loggedIn = true;
-        foreach (string p in (scope ?? "").Split(','))
-            if (p.Trim() != "" && !granted.Contains(p.Trim())) granted.Add(p.Trim());
-        Reply(callback, Obj("is_logged_in", true, "user_id", LocalId, "access_token", "local-token", "granted_scopes", string.Join(",", granted)));
+        graph["signedIn"] = true;
+        foreach (string p in (scope ?? "").Split(',').Select(p => p.Trim()))
+            if (p != "" && !IsGranted(p)) Granted.Add(p);
+        Save();
+        Reply(callback, new JsonObject { ["user_id"] = LocalId });
     }
 
     public static void Logout()
     {
-        loggedIn = false;
-        granted.Clear();
+        graph["signedIn"] = false;
+        Granted.Clear();
+        Save();
     }
 
     public static void Feed(string toId = "", string link = "", string linkName = "", string linkCaption = "", string linkDescription = "",
         string picture = "", string mediaSource = "", string actionName = "", string actionLink = "", string reference = "",
-        Dictionary<string, string[]> properties = null, FacebookDelegate callback = null)
+        FacebookDelegate callback = null)
     {
         string id = LocalId + "_" + NewId();
         Debug.Log("Facebook feed story " + id + ": " + linkName + " | " + linkCaption + " | " + linkDescription + " | " + link);
-        Reply(callback, Obj("id", id));
+        Reply(callback, new JsonObject { ["id"] = id });
     }
 
     public static void AppRequest(string message, string[] to = null, List<object> filters = null, string[] excludeIds = null,
         int? maxRecipients = null, string data = "", string title = "", FacebookDelegate callback = null)
     {
         string id = NewId();
-        var toList = new JSONArray();
-        foreach (string t in to ?? new string[0]) toList.Add(t);
         Debug.Log("Facebook app request " + id + ": " + title + " | " + message);
-        Reply(callback, Obj("request", id, "to", toList));
+        Reply(callback, new JsonObject { ["request"] = id, ["to"] = new JsonArray((to ?? new string[0]).Select(t => (JsonNode)t).ToArray()) });
     }
 
     public static void API(string query, HttpMethod method, FacebookDelegate callback = null, WWWForm formData = null)
@@ -123,78 +129,76 @@ public static class FB
 
     static FBResult Answer(string query, HttpMethod method, WWWForm form)
     {
-        if (!loggedIn)
-            return Error("400 Bad Request: (#2500) An active access token must be used to query information about the current user.");
+        if (!IsLoggedIn) return Error("400: nobody is signed in");
         int q = query.IndexOf('?');
         string[] path = (q < 0 ? query : query.Substring(0, q)).Trim('/').Split('/');
         string node = path[0] == "me" ? LocalId : path[0];
         string edge = path.Length == 2 ? path[1] : path.Length == 1 ? "" : null;
-        bool get = method == HttpMethod.GET, post = method == HttpMethod.POST;
+        bool get = method == HttpMethod.GET;
 
-        if (node == AppId && edge == "scores" && get) return Ok(Data(Scores()));
+        if (node == AppId && edge == "scores" && get) return Data(Scores());
         if (node != LocalId || edge == null) return Unknown(query, method);
         if (edge == "" && get) return Ok(Profile(q < 0 ? "" : query.Substring(q + 1)));
         if (edge == "permissions" && get)
-        {
-            var list = new JSONArray();
-            foreach (string p in granted) list.Add(Obj("permission", p, "status", "granted"));
-            return Ok(Data(list));
-        }
-        if (get && edge == "scores") return Ok(Data(Scores()));
-        if (get && edge == "achievements") return Ok(Data(achievements));
-        if (get && edge == "photos") return Ok(Data(photos));
-        if (!post || (edge != "scores" && edge != "achievements" && edge != "photos")) return Unknown(query, method);
+            return Data(new JsonArray(Granted.Select(p => (JsonNode)new JsonObject { ["permission"] = (string)p, ["status"] = "granted" }).ToArray()));
+        if (get && edge == "scores") return Data(Scores());
+        if (get && (edge == "achievements" || edge == "photos")) return Data(graph[edge].DeepClone().AsArray());
+        if (get || (edge != "scores" && edge != "achievements" && edge != "photos")) return Unknown(query, method);
 
-        if (!granted.Contains("publish_actions"))
-            return Error("403 Forbidden: (#200) Requires extended permission: publish_actions");
+        if (!IsGranted("publish_actions")) return Error("403: publish_actions is not granted");
         if (edge == "scores")
         {
             long value;
-            if (!long.TryParse(Field(form, "score"), out value)) return Error("400 Bad Request: (#100) score must be an integer");
-            score = value;
+            if (!long.TryParse(Field(form, "score"), out value)) return Error("400: the score is not a whole number");
+            graph["score"] = value;
+            Save();
             return new FBResult("true");
         }
         if (edge == "achievements")
         {
             string url = Field(form, "achievement");
-            if (string.IsNullOrEmpty(url)) return Error("400 Bad Request: (#100) achievement is required");
+            if (string.IsNullOrEmpty(url)) return Error("400: no achievement url");
             string id = NewId();
-            achievements.Add(Obj("id", id, "from", User(), "application", Obj("name", AppName, "id", AppId),
-                "data", Obj("achievement", Obj("id", NewId(), "url", url, "type", "game.achievement", "title", url)),
-                "type", "games.achieves"));
-            return Ok(Obj("id", id));
+            graph["achievements"].AsArray().Add(new JsonObject { ["id"] = id, ["from"] = User(),
+                ["application"] = new JsonObject { ["name"] = AppName, ["id"] = AppId },
+                ["data"] = new JsonObject { ["achievement"] = new JsonObject { ["id"] = NewId(), ["url"] = url, ["type"] = "game.achievement", ["title"] = url } },
+                ["type"] = "games.achieves" });
+            Save();
+            return Ok(new JsonObject { ["id"] = id });
         }
         string photoId = NewId();
-        photos.Add(Obj("id", photoId, "from", User()));
+        graph["photos"].AsArray().Add(new JsonObject { ["id"] = photoId, ["from"] = User() });
+        Save();
         Debug.Log("Facebook photo posted: " + photoId);
-        return Ok(Obj("id", photoId, "post_id", LocalId + "_" + photoId));
+        return Ok(new JsonObject { ["id"] = photoId, ["post_id"] = LocalId + "_" + photoId });
     }
 
-    static JSONArray Scores()
+    static JsonArray Scores()
     {
-        var list = new JSONArray();
-        if (score.HasValue)
-            list.Add(Obj("user", User(), "score", score.Value, "application", Obj("name", AppName, "id", AppId), "type", "score"));
+        var list = new JsonArray();
+        if (graph["score"] != null)
+            list.Add(new JsonObject { ["user"] = User(), ["score"] = (long)graph["score"],
+                ["application"] = new JsonObject { ["name"] = AppName, ["id"] = AppId }, ["type"] = "score" });
         return list;
     }
 
-    static JSONClass Profile(string queryString)
+    static JsonObject Profile(string queryString)
     {
         string name = Environment.UserName;
         int space = name.IndexOf(' ');
-        var all = Obj("id", LocalId, "name", name, "first_name", space < 0 ? name : name.Substring(0, space),
-            "last_name", space < 0 ? "" : name.Substring(space + 1),
-            "picture", Obj("data", Obj("url", "https://graph.facebook.com/" + LocalId + "/picture", "is_silhouette", true)));
+        var all = new JsonObject { ["id"] = LocalId, ["name"] = name, ["first_name"] = space < 0 ? name : name.Substring(0, space),
+            ["last_name"] = space < 0 ? "" : name.Substring(space + 1),
+            ["picture"] = new JsonObject { ["data"] = new JsonObject { ["url"] = "https://graph.facebook.com/" + LocalId + "/picture" } } };
         string fields = "id,name";
         foreach (string part in queryString.Split('&'))
             if (part.StartsWith("fields=")) fields = Uri.UnescapeDataString(part.Substring(7));
-        var answer = new JSONClass();
+        var answer = new JsonObject();
         foreach (string f in fields.Split(','))
-            if (all[f] != null) answer.Add(f, all[f]);
+            if (all[f] != null) answer[f] = all[f].DeepClone();
         return answer;
     }
 
-    static JSONClass User() { return Obj("id", LocalId, "name", Environment.UserName); }
+    static JsonObject User() { return new JsonObject { ["id"] = LocalId, ["name"] = Environment.UserName }; }
 
     // A text field of a form that WWWForm.data holds URL-encoded.
     static string Field(WWWForm form, string name)
@@ -209,27 +213,19 @@ public static class FB
         return null;
     }
 
-    static JSONClass Obj(params object[] pairs)
+    static string NewId()
     {
-        var o = new JSONClass();
-        for (int i = 0; i < pairs.Length; i += 2)
-        {
-            object v = pairs[i + 1];
-            o.Add((string)pairs[i], v is JSONNode ? (JSONNode)v : v is long ? new JSONData((long)v)
-                : v is bool ? new JSONData((bool)v) : new JSONData(v.ToString()));
-        }
-        return o;
+        long id = (long)graph["lastId"] + 1;
+        graph["lastId"] = id;
+        Save();
+        return id.ToString();
     }
 
-    static JSONClass Data(JSONArray list) { return Obj("data", list); }
-    static string NewId() { return (++lastId).ToString(); }
-    static FBResult Ok(JSONNode json) { return new FBResult(json.ToString()); }
-    static FBResult Error(string error) { return new FBResult(Obj("error", Obj("message", error)).ToString(), error); }
-    static FBResult Unknown(string query, HttpMethod method)
-    {
-        return Error("400 Bad Request: (#100) Unsupported " + method + " request: " + query);
-    }
-    static void Reply(FacebookDelegate callback, JSONNode json) { if (callback != null) callback(new FBResult(json.ToString())); }
+    static FBResult Data(JsonArray list) { return Ok(new JsonObject { ["data"] = list }); }
+    static FBResult Ok(JsonNode json) { return new FBResult(json.ToJsonString()); }
+    static FBResult Error(string error) { return new FBResult(new JsonObject { ["error"] = new JsonObject { ["message"] = error } }.ToJsonString(), error); }
+    static FBResult Unknown(string query, HttpMethod method) { return Error("400: the graph has no " + method + " " + query); }
+    static void Reply(FacebookDelegate callback, JsonNode json) { if (callback != null) callback(new FBResult(json.ToJsonString())); }
 }
 
 class GraphAnswers : MonoBehaviour

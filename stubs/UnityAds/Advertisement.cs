@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine.Advertisements
 {
-    public enum ShowResult { Failed, Skipped, Finished }
+    public enum ShowResult { Finished }
 
     public class ShowOptions
     {
@@ -13,7 +13,7 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public enum DebugLevel { NONE, ERROR, WARNING, INFO, DEBUG }
+        public enum DebugLevel { NONE, ERROR, DEBUG }
 
         public static DebugLevel debugLevel;
         public static bool allowPrecache;

@@ -39,8 +39,6 @@ namespace UnityEngine
             Call(methodName, args);
             return Result<T>(path + "." + methodName + "(" + Args(args) + ")");
         }
-        public void CallStatic(string methodName, params object[] args) { Call(methodName, args); }
-        public T CallStatic<T>(string methodName, params object[] args) { return Call<T>(methodName, args); }
         public T Get<T>(string fieldName) { Record(path + "." + fieldName); return Result<T>(path + "." + fieldName); }
         public T GetStatic<T>(string fieldName) { return Get<T>(fieldName); }
         public void Dispose() { }

@@ -6,7 +6,6 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         const float PixelsPerUnit = 100f;
-        public bool orthographic = true;
         static Camera fallback;
 
         public static Camera main
@@ -19,8 +18,6 @@ namespace UnityEngine
                 return fallback;
             }
         }
-
-        public float orthographicSize { get { return Screen.height / (2 * PixelsPerUnit); } set { } }
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {

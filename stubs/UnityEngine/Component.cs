@@ -1,5 +1,4 @@
 // Stand-in for Unity's Component, Behaviour and MonoBehaviour (engine stand-in): shortcuts, enabled, Invoke, coroutines.
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -13,12 +12,10 @@ namespace UnityEngine
         public Transform transform { get { return go.transform; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
 
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string methodName) { go.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 
@@ -37,7 +34,6 @@ namespace UnityEngine
             get { return on; }
             set { if (on == value) return; on = value; if (go is not null) EngineHost.Sync(this); }
         }
-        public bool isActiveAndEnabled { get { return live; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -46,15 +42,13 @@ namespace UnityEngine
         {
             EngineHost.invokes.Add(new EngineHost.Pending { owner = this, name = methodName, due = EngineHost.time + time, seq = ++EngineHost.created });
         }
-        public void CancelInvoke() { EngineHost.invokes.RemoveAll(i => ReferenceEquals(i.owner, this)); }
-        public void CancelInvoke(string methodName) { EngineHost.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.name == methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
         public Coroutine StartCoroutine(string methodName)
         {
             var m = EngineHost.Find(GetType(), methodName, false);
             var e = m == null ? null : m.Invoke(this, null) as IEnumerator;
-            if (e == null) Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+            if (e == null) Debug.LogError("StartCoroutine: no coroutine " + methodName + " on " + GetType().Name);
             return StartCoroutine(e);
         }
     }

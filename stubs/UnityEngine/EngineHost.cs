@@ -97,7 +97,7 @@ namespace UnityEngine
             foreach (var i in invokes.Where(i => i.due <= time + Eps).OrderBy(i => i.due).ThenBy(i => i.seq).ToArray())
             {
                 if (!invokes.Remove(i) || i.owner.destroyed) continue;
-                if (!Call(i.owner, i.name)) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.name + " couldn't be called.");
+                if (!Call(i.owner, i.name)) Debug.LogError("Invoke: no method " + i.name + " on " + i.owner.GetType().Name);
             }
             RunCoroutines(false);
             Each("LateUpdate");
@@ -122,7 +122,7 @@ namespace UnityEngine
             foreach (var g in all.ToArray())
                 if (!g.prefab && !g.destroyed && g.transform.parent is null && !g.kept) DestroyNow(g);
             loadedLevel = n; levelTime = 0;
-            if (!levels.TryGetValue(n, out var build)) { Debug.LogError("Level " + n + " couldn't be loaded because it has not been added to the build settings."); return; }
+            if (!levels.TryGetValue(n, out var build)) { Debug.LogError("LoadLevel: no level " + n + " is registered"); return; }
             building = true; built.Clear();
             try { build(); }
             catch (Exception e) { Debug.LogException(e); }
@@ -188,7 +188,7 @@ namespace UnityEngine
                 if (r is IEnumerator e) StartCoroutine(b, e);
             }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
-            catch (ArgumentException e) { Debug.LogError("Failed to call function " + name + " of class " + b.GetType().Name + ": " + e.Message); }
+            catch (ArgumentException e) { Debug.LogError(b.GetType().Name + "." + name + ": the argument does not fit (" + e.Message + ")"); }
             return true;
         }
 
@@ -197,7 +197,7 @@ namespace UnityEngine
             if (e == null) return null;
             if (b.destroyed || !b.go.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + b.name + "' is inactive!");
+                Debug.LogError("StartCoroutine: " + b.name + " is inactive");
                 return null;
             }
             var c = new Coroutine { owner = b, routine = e };
@@ -256,7 +256,7 @@ namespace UnityEngine
                 }
                 g.transform.parentRaw = null;
             }
-            else if (o is Transform) { o.dying = false; Debug.LogError("Destroying the transform component is not allowed."); }
+            else if (o is Transform) { o.dying = false; Debug.LogError("Destroy: a Transform goes only with its GameObject"); }
             else if (o is Component c)
             {
                 if (c is Behaviour b && b.live) { b.live = false; if (b is MonoBehaviour m) Call(m, "OnDisable"); }

@@ -29,11 +29,10 @@ namespace UnityEngine
         }
     }
 
+    // Sizes are not laid out here, so an option carries nothing.
     public sealed class GUILayoutOption
     {
-        public readonly string kind;
-        public readonly float value;
-        internal GUILayoutOption(string kind, float value) { this.kind = kind; this.value = value; }
+        internal GUILayoutOption() { }
     }
 
     public class GUI
@@ -145,9 +144,9 @@ namespace UnityEngine
         public static void Space(float pixels) { }
         public static void FlexibleSpace() { }
 
-        public static GUILayoutOption Width(float w) => new GUILayoutOption("Width", w);
-        public static GUILayoutOption Height(float h) => new GUILayoutOption("Height", h);
-        public static GUILayoutOption MinWidth(float w) => new GUILayoutOption("MinWidth", w);
-        public static GUILayoutOption MaxHeight(float h) => new GUILayoutOption("MaxHeight", h);
+        public static GUILayoutOption Width(float w) => new GUILayoutOption();
+        public static GUILayoutOption Height(float h) => new GUILayoutOption();
+        public static GUILayoutOption MinWidth(float w) => new GUILayoutOption();
+        public static GUILayoutOption MaxHeight(float h) => new GUILayoutOption();
     }
 }

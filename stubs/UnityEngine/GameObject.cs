@@ -10,7 +10,6 @@ namespace UnityEngine
         internal readonly List<Component> comps = new List<Component>();
         internal bool self = true, prefab, deferred, kept;
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name)
@@ -76,7 +75,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour m && !c.destroyed)
                     found |= EngineHost.Call(m, methodName, hasArg, value);
             if (!found)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                Debug.LogError("SendMessage: no receiver for " + methodName + " on " + name);
         }
 
         public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }

@@ -56,13 +56,10 @@ namespace UnityEngine
             return r.ToArray();
         }
 
-        public static Object Instantiate(Object original) { return Clone(original, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation); }
-
-        static Object Clone(Object original, Vector3? pos, Quaternion? rot)
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             var src = original as GameObject ?? (original as Component)?.go;
-            if (!Alive(original) || src is null) throw new ArgumentException("The Object you want to instantiate is null or not a GameObject/Component.");
+            if (!Alive(original) || src is null) throw new ArgumentException("Instantiate: the original is destroyed, or not an object or component");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<KeyValuePair<Component, Component>>();
             var root = CloneTree(src, map, pairs);
@@ -80,8 +77,7 @@ namespace UnityEngine
                     CopyFields(p.Key, p.Value, map, 0);
                 }
             }
-            if (src.transform.parent is not null && pos == null) { root.transform.position = src.transform.position; root.transform.rotation = src.transform.rotation; root.transform.lscale = src.transform.lossyScale; }
-            if (pos != null) { root.transform.lpos = pos.Value; root.transform.lrot = rot.Value; }
+            root.transform.lpos = position; root.transform.lrot = rotation;
             foreach (var p in pairs) EngineHost.Sync(p.Value);
             return original is GameObject ? root : (Object)map[original];
         }
@@ -89,7 +85,7 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject s, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
         {
             var d = new GameObject(s.name);
-            d.tag = s.tag; d.layer = s.layer; d.self = s.self;
+            d.tag = s.tag; d.self = s.self;
             foreach (var c in s.comps.ToArray())
             {
                 if (c.destroyed) continue;

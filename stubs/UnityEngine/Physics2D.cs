@@ -5,16 +5,17 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force = 0, Impulse = 1 }
+    public enum ForceMode2D { Force }
 
     public sealed class Rigidbody2D : Component
     {
         public Vector2 velocity;
         public float mass = 1f;
 
+        // A steady force, applied over one physics step.
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            float k = (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f) / (mass > 0 ? mass : 1f);
+            float k = Time.fixedDeltaTime / (mass > 0 ? mass : 1f);
             velocity = new Vector2(velocity.x + force.x * k, velocity.y + force.y * k);
         }
     }

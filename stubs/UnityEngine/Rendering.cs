@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { ARGB32 }
 
     public class Texture : Object
     {
@@ -14,10 +14,9 @@ namespace UnityEngine
     // A blank texture: size and name only.
     public class Texture2D : Texture
     {
-        int w, h;
-        public TextureFormat format;
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) { }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { w = width; h = height; this.format = format; }
+        internal int w, h;
+        public Texture2D(int width, int height) { w = width; h = height; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
         public override int width { get { return w; } }
         public override int height { get { return h; } }
     }
@@ -50,7 +49,6 @@ namespace UnityEngine
         public int sortingOrder;
         public Material[] materials { get { return mats ?? (mats = new[] { new Material() }); } set { mats = value; } }
         public Material material { get { return materials[0]; } set { materials = new[] { value }; } }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         // In view of the main camera (orthographic, screen-sized): the object's position is inside it.
         public bool isVisible
         {
@@ -84,10 +82,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public float speed = 1f;
-        // The state last asked for by Play (stand-in detail for the host and tests).
-        public string CurrentState { get; private set; }
-        public void Play(string stateName) { CurrentState = stateName; }
-        public void Play(string stateName, int layer) { CurrentState = stateName; }
+        public void Play(string stateName) { }
     }
 
     public class AudioSource : Behaviour
@@ -97,7 +92,7 @@ namespace UnityEngine
         public bool isPlaying { get { return playing && enabled && gameObject.activeInHierarchy; } }
         public void Play()
         {
-            if (!enabled || !gameObject.activeInHierarchy) { Debug.LogWarning("Can not play a disabled audio source"); return; }
+            if (!enabled || !gameObject.activeInHierarchy) { Debug.LogWarning("AudioSource.Play: " + name + " is disabled or inactive"); return; }
             playing = true;
         }
         public void Stop() { playing = false; }

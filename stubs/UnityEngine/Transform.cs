@@ -11,7 +11,6 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
 
         public Vector3 localPosition { get { return lpos; } set { lpos = value; } }
-        public Quaternion localRotation { get { return lrot; } set { lrot = value; } }
         public Vector3 localScale { get { return lscale; } set { lscale = value; } }
 
         public Vector3 position
@@ -21,23 +20,23 @@ namespace UnityEngine
         }
         public Quaternion rotation
         {
-            get { return par is null ? lrot : Mul(par.rotation, lrot); }
-            set { lrot = par is null ? value : Mul(Inv(par.rotation), value); }
+            get { return par is null ? lrot : par.rotation * lrot; }
+            set { lrot = par is null ? value : Inv(par.rotation) * value; }
         }
         public Vector3 lossyScale
         {
             get { var p = par is null ? new Vector3(1, 1, 1) : par.lossyScale; return new Vector3(p.x * lscale.x, p.y * lscale.y, p.z * lscale.z); }
         }
-        public Vector3 forward { get { return Rot(rotation, new Vector3(0, 0, 1)); } }
+        public Vector3 forward { get { return rotation * new Vector3(0, 0, 1); } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
-            var l = lpos + Rot(lrot, new Vector3(p.x * lscale.x, p.y * lscale.y, p.z * lscale.z));
+            var l = lpos + lrot * new Vector3(p.x * lscale.x, p.y * lscale.y, p.z * lscale.z);
             return par is null ? l : par.TransformPoint(l);
         }
         public Vector3 InverseTransformPoint(Vector3 p)
         {
-            var l = Rot(Inv(lrot), (par is null ? p : par.InverseTransformPoint(p)) - lpos);
+            var l = Inv(lrot) * ((par is null ? p : par.InverseTransformPoint(p)) - lpos);
             return new Vector3(Div(l.x, lscale.x), Div(l.y, lscale.y), Div(l.z, lscale.z));
         }
 
@@ -71,15 +70,5 @@ namespace UnityEngine
 
         static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
         static Quaternion Inv(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
-        static Quaternion Mul(Quaternion a, Quaternion b)
-        {
-            return new Quaternion(a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y, a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-                                  a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x, a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-        }
-        static Vector3 Rot(Quaternion q, Vector3 v)
-        {
-            var r = Mul(Mul(q, new Quaternion(v.x, v.y, v.z, 0)), Inv(q));
-            return new Vector3(r.x, r.y, r.z);
-        }
     }
 }

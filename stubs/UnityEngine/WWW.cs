@@ -75,18 +75,24 @@ namespace UnityEngine
             catch (Exception e) { err = (e.InnerException ?? e).Message; result = new byte[0]; }
         }
 
-        public bool isDone { get { if (task.IsCompleted) Finish(); return task.IsCompleted; } }
         public string error { get { Finish(); return err; } }
-        public byte[] bytes { get { Finish(); return result; } }
         public string text { get { Finish(); return Encoding.UTF8.GetString(result); } }
         public Texture2D texture { get { Finish(); return Image(result); } }
-        public void LoadImageIntoTexture(Texture2D tex) { Finish(); }
+        public void LoadImageIntoTexture(Texture2D tex) { Finish(); Fit(tex, result); }
 
-        // A blank texture; a PNG's size is read from its header.
+        // A blank texture of the image's size.
         internal static Texture2D Image(byte[] b)
         {
+            var t = new Texture2D(8, 8);
+            Fit(t, b);
+            return t;
+        }
+        // A PNG's size is read from its header; anything else is 8 x 8.
+        static void Fit(Texture2D t, byte[] b)
+        {
             bool png = b != null && b.Length >= 24 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G';
-            return png ? new Texture2D(Be(b, 16), Be(b, 20)) : new Texture2D(8, 8);
+            t.w = png ? Be(b, 16) : 8;
+            t.h = png ? Be(b, 20) : 8;
         }
         static int Be(byte[] b, int i) { return b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3]; }
     }
