@@ -90,6 +90,7 @@ public static class FB
         FacebookDelegate callback = null)
     {
         string id = LocalId + "_" + NewId();
+        Save();
         Debug.Log("Facebook feed story " + id + ": " + linkName + " | " + linkCaption + " | " + linkDescription + " | " + link);
         Reply(callback, new JsonObject { ["id"] = id });
     }
@@ -98,6 +99,7 @@ public static class FB
         int? maxRecipients = null, string data = "", string title = "", FacebookDelegate callback = null)
     {
         string id = NewId();
+        Save();
         Debug.Log("Facebook app request " + id + ": " + title + " | " + message);
         Reply(callback, new JsonObject { ["request"] = id, ["to"] = new JsonArray((to ?? new string[0]).Select(t => (JsonNode)t).ToArray()) });
     }
@@ -213,11 +215,11 @@ public static class FB
         return null;
     }
 
+    // The caller saves the graph.
     static string NewId()
     {
         long id = (long)graph["lastId"] + 1;
         graph["lastId"] = id;
-        Save();
         return id.ToString();
     }
 
