@@ -10,8 +10,7 @@ public class AttachEasyButton : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		// Transforms the local position again through the button's own transform.
-		Vector3 pos = easyButton.transform.TransformPoint(easyButton.transform.localPosition);
+		Vector3 pos = easyButton.transform.position;
 		Debug.Log ("position = " + pos);
 		transform.position = (Vector2) new Vector2(pos.x + easyButton.Scale.x*width/2 + offsetX, pos.y+ easyButton.Scale.y*height/2 + offsetY);
 		// This overwrites the line above, so only the texture size and the offsets decide the

@@ -143,9 +143,6 @@ public class CoinsUIManager : MonoBehaviour
 
     void SetAndResizeText()
     {
-        // Sizing runs before the new count is written, so the counter adjustment uses the length
-        // of the previous text.
-        setGUITextSize(coinCountGUIText, coinCountGUITextScale, true);
         setGUITextSize(descriptionGUITextLeft, descriptionGUITextLeftScale);
         setGUITextSize(descriptionGUITextRight, descriptionGUITextRightScale);
 
@@ -165,6 +162,8 @@ public class CoinsUIManager : MonoBehaviour
         {
             // Do nothing
         }
+        // Sized after the new count is written, so the counter adjustment uses its length.
+        setGUITextSize(coinCountGUIText, coinCountGUITextScale, true);
 
         if (descriptionGUITextLeft != null && !string.IsNullOrEmpty(DescriptionLeft))
         {

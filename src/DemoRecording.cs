@@ -25,6 +25,7 @@ public class DemoRecording : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
+		Everyplay.ReadyForRecording += HandleReadyForRecording;
 	}
 	
 	// Callback for Everyplay.ReadyForRecording

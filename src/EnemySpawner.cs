@@ -17,7 +17,7 @@ public class EnemySpawner : MonoBehaviour {
     float maxSpawnDelay = 1.2f;
     const float spawnDelayInitial = 1.5f;
 
-    int numEnemyPerWave;
+    float numEnemyPerWave;
     int minNumEnemyPerWave = 6;
     int maxNumEnemyPerWave = 10;
     const int numEnemyPerWaveInitial = 5;
@@ -75,7 +75,7 @@ public class EnemySpawner : MonoBehaviour {
     /// After the flips, the step always points back into 6..10 whenever the count is out of range.
     /// </summary>
     void updateNumEnemyPerWave() {
-        numEnemyPerWave = (int)Utility.AddPercent(numEnemyPercentIncrease, numEnemyPerWave);
+        numEnemyPerWave = Utility.AddPercent(numEnemyPercentIncrease, numEnemyPerWave);
 
         if(numEnemyPerWave < minNumEnemyPerWave || numEnemyPerWave > maxNumEnemyPerWave) {
             numEnemyPercentIncrease = -numEnemyPercentIncrease;

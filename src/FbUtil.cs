@@ -33,6 +33,7 @@ public class FbUtil {
 	private bool autoLoadLeaderBoard 	= false;
 	private bool autoLoadAchievements   = false;
 	private bool autoLoadPermissions    = false;
+	private bool loginOnInit            = false;
     /// <summary>
     /// url, text and score hold the arguments of a login-then-post call until the login callback
     /// fires.
@@ -74,9 +75,10 @@ public class FbUtil {
 
     private void OnInitComplete() {
 		isInit =true;
-        if (FB.IsLoggedIn) {
+        if (FB.IsLoggedIn || loginOnInit) {
 			// A session kept from before logs in silently, so the stored auto-load flags apply
-			// without a login dialog.
+			// without a login dialog; a login asked for before init shows the dialog now.
+			loginOnInit = false;
 			Login(autoLoadInfo, autoLoadScore, autoLoadLeaderBoard, autoLoadAchievements, autoLoadPermissions, true);
         }
     }
@@ -100,8 +102,8 @@ public class FbUtil {
         this.autoLoadPermissions = autoLoadPermissions;
 		if (!isInit) {
 			Debug.LogWarning("Calling Login without initialize. Auto initializing.");
-			// Returns after starting init; OnInitComplete logs in only if a session already
-			// exists, so a fresh login request is dropped here.
+			// Returns after starting init; OnInitComplete then logs in.
+			loginOnInit = true;
 			Initialize();
             return;
 		}
@@ -196,10 +198,8 @@ public class FbUtil {
     public void GetPermissions() {
         if (!FB.IsLoggedIn) {
             autoLoadPermissions = true;
-            // Sets only the permission flag, then logs in with permissions off. The login passes
-            // autoLoadPermissions false, which clears the flag again, so permissions load only if
-            // the caller retries.
-            Login(autoLoadInfo: true, autoLoadScore: false, autoLoadLeaderBoard: false, autoLoadAchievements: false, autoLoadPermissions: false);
+            // Logs in first; the permissions load once the login succeeds.
+            Login(autoLoadInfo: true, autoLoadScore: false, autoLoadLeaderBoard: false, autoLoadAchievements: false, autoLoadPermissions: true);
         } else
             FB.API("/me/permissions", HttpMethod.GET, GetPermissionsCallback);
     }
@@ -314,8 +314,9 @@ public class FbUtil {
     }
 
     private void PostFeedToTimelineCallback(FBResult result) {
-        if (string.IsNullOrEmpty(result.Error)) {
-            // The share bonus is granted whenever no error is returned.
+        JSONNode response = JSON.Parse(result.Text);
+        if (string.IsNullOrEmpty(result.Error) && response != null && response["cancelled"] == null) {
+            // The share bonus is granted for a story posted without error, not for a cancelled dialog.
             CoinManager.instance.AddBonusEvent(CoinEventsManager.BonusEvents.FbShare);
         }
     }		
@@ -408,7 +409,7 @@ public class FbUtil {
     public void GetScore() {
 		if (!FB.IsLoggedIn) {
 			autoLoadScore = true;
-			Login(autoLoadInfo : true, autoLoadScore: false, autoLoadLeaderBoard: false, autoLoadAchievements : false, autoLoadPermissions: false);
+			Login(autoLoadInfo : true, autoLoadScore: true, autoLoadLeaderBoard: false, autoLoadAchievements : false, autoLoadPermissions: false);
 		} else 
 			FB.API("/me/scores/", HttpMethod.GET, GetScoreCallback);			
     }
@@ -416,7 +417,7 @@ public class FbUtil {
 	public void GetFriendsScoreBoard() {
 		if (!FB.IsLoggedIn) {
 			autoLoadLeaderBoard = true;
-			Login(autoLoadInfo : true, autoLoadScore: false, autoLoadLeaderBoard: false, autoLoadAchievements : false, autoLoadPermissions: false);
+			Login(autoLoadInfo : true, autoLoadScore: false, autoLoadLeaderBoard: true, autoLoadAchievements : false, autoLoadPermissions: false);
 		} else 
 			FB.API("/" + FB.AppId + "/scores/", HttpMethod.GET, GetFriendsScoreCallback);
     }
@@ -472,7 +473,7 @@ public class FbUtil {
     public void GetAchievements() {
         if (!FB.IsLoggedIn) {
             autoLoadAchievements = true;
-            Login(autoLoadInfo: true, autoLoadScore: false, autoLoadLeaderBoard: false, autoLoadAchievements: false, autoLoadPermissions: false);
+            Login(autoLoadInfo: true, autoLoadScore: false, autoLoadLeaderBoard: false, autoLoadAchievements: true, autoLoadPermissions: false);
         } else
             FB.API("/me/achievements/", HttpMethod.GET, GetAchievementsCallback);
     }

@@ -32,7 +32,7 @@ public class Footer : MonoBehaviour, IDownload {
         }
 
         var dataList = json["data"].AsArray;
-        Debug.Log("dataList =" + dataList.ToString ());
+        Debug.Log("dataList =" + dataList);
         if (dataList != null && dataList.Count > 0) {
             Debug.Log("dataList.Count = " + dataList.Count);
             // Random.Range with ints excludes the max, so the index is 0..Count-1.

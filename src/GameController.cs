@@ -57,6 +57,7 @@ public class GameController : MonoBehaviour, IFbUtil
 	private bool guiPlaneInitial;
 	private bool recordingPlaneInitial;
 	private bool continuePlaneInitial;
+	private bool layoverPlaneInitial;
 	private float timeScaleInitial;
 	private bool hidden;
 
@@ -87,6 +88,7 @@ public class GameController : MonoBehaviour, IFbUtil
 		gameOverPlaneInitial = gameOverPlane.activeSelf;
 		guiPlaneInitial = guiPlane.activeSelf;
 		continuePlaneInitial = continuePlane.activeSelf;
+		layoverPlaneInitial = layoverPlane.activeSelf;
 		
 		Time.timeScale = 0;
 		FlipRecording(true);
@@ -101,15 +103,15 @@ public class GameController : MonoBehaviour, IFbUtil
 		if (this == null)
 			return;
 		Debug.Log("ShowGame time = " + timeScaleInitial);
-		// This restores whatever scale was running before HideGame, so a game that was already
-		// paused stays paused.
+		// This restores whatever scale and layover were there before HideGame, so a game that was
+		// already paused stays paused, with its play button and its recording paused.
 		Time.timeScale = timeScaleInitial;
-		FlipRecording(false);
+		FlipRecording(timeScaleInitial == 0);
 		
 		gameOverPlane.SetActive(gameOverPlaneInitial);
 		guiPlane.SetActive(guiPlaneInitial);
 		continuePlane.SetActive(continuePlaneInitial);
-		layoverPlane.SetActive(false);
+		layoverPlane.SetActive(layoverPlaneInitial);
 		
 		hidden = false;
 	}
@@ -537,6 +539,8 @@ public class GameController : MonoBehaviour, IFbUtil
 		// The capture waits for the end of the frame so the whole frame is rendered before the
 		// screenshot is taken.
 		yield return new WaitForEndOfFrame();
+		// An earlier share's file goes first, so only this capture can be posted.
+		File.Delete(getScreenShotFilePath());
 		Application.CaptureScreenshot(SCREENSHOT_FILENAME);
 		// Waiting one more frame gives the file a chance to be written before File.Exists checks
 		// for it.

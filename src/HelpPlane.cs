@@ -60,12 +60,13 @@ public class HelpPlane : MonoBehaviour {
 			Application.LoadLevel(2);
 		}
 		
-		// Any finished touch anywhere closes the overlay; the position is not checked.
+		// Any finished touch anywhere closes the overlay, once; the position is not checked.
 		for (int i = 0; i < Input.touchCount; ++i) {
 			
 			//code for a click or a tap
 			if (Input.GetTouch(i).phase.Equals(TouchPhase.Ended)) {
 				SomeGuiElementPressed(Input.GetTouch(i).position);
+				break;
 			}
 			
 		}

@@ -79,8 +79,9 @@ public class LayoverDialog : MonoBehaviour {
 	// Actual position in screen coordinates
 	protected Rect aGuiRect {
 		get {
-			// Only the size is scaled to screen pixels; the x and y stay in virtual units.
 			Rect actualRect = new Rect (vGuiRect);
+			actualRect.x *= Screen.width / vWidth;
+			actualRect.y *= Screen.height / vHeight;
 			actualRect.width *= Screen.width / vWidth;
 			actualRect.height *= Screen.height / vHeight;
 			return actualRect;

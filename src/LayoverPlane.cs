@@ -103,8 +103,8 @@ public class LayoverPlane : MonoBehaviour {
 		GUILayout.EndVertical();
 		// Opens an extra vertical group that stays open for the caller's content and is closed in
 		// OnGuiEnd.
-		if (!string.IsNullOrEmpty (heading)) {
-			headingAdded = true;
+		headingAdded = !string.IsNullOrEmpty (heading);
+		if (headingAdded) {
 			GUILayout.BeginVertical ();
 			GUILayout.Space (topMargin * height);
 			GUILayout.BeginHorizontal ();

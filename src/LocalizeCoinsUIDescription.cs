@@ -15,6 +15,11 @@ public class LocalizeCoinsUIDescription : MonoBehaviour {
 			OnChangeLanguage(lm);
 		}
 	}
+	void OnDestroy () {
+		if(LanguageManager.HasInstance) {
+			LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+		}
+	}
 	void OnChangeLanguage(LanguageManager thisLanguageManager) 
 	{
 		if(localizedKeyLeft != "INSERT_KEY_LEFT_DESCRIPTION") {

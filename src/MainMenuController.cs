@@ -130,7 +130,7 @@ public class MainMenuController : MonoBehaviour, IFbUtil
         }
 
         // Rank is the 1-based position of this user in the list; e.g. third entry gives 3. If the
-        // user is absent, rank ends as the list length, and an empty list gives 0.
+        // user is absent, or the list is empty, it is 0.
         int rank = 0;
         foreach (ScoreInfo score in info)
         {
@@ -139,6 +139,10 @@ public class MainMenuController : MonoBehaviour, IFbUtil
             {
                 break;
             }
+        }
+        if (rank > 0 && info[rank - 1].id != FB.UserId)
+        {
+            rank = 0;
         }
         this.rank = rank;
 
@@ -518,6 +522,8 @@ public class MainMenuController : MonoBehaviour, IFbUtil
         // Capture must wait until the frame is rendered.
         yield return new WaitForEndOfFrame();
 
+        // An earlier share's file goes first, so only this capture can be posted.
+        System.IO.File.Delete(getScreenShotFilePath());
         Application.CaptureScreenshot("screenshot.png");
         // The file is written asynchronously, so after one frame it may not exist yet; then only
         // the story is posted.

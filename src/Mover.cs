@@ -6,8 +6,8 @@ public class Mover : MonoBehaviour
 
     void Start()
     {
-        // Velocity is set once at start.
-        rigidbody2D.velocity = transform.forward * speed;
+        // Velocity is set once at start, along the object's up axis, its forward in 2D.
+        rigidbody2D.velocity = transform.up * speed;
     }
 
 }

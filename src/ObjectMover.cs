@@ -22,7 +22,6 @@ public class ObjectMover : MonoBehaviour
         {
             if (horizontal)
             {
-                // The joystick branch values are overwritten below.
                 xSpeed = joyStick.JoystickAxis.x * speed;
             }
             if (vertical)
@@ -40,17 +39,6 @@ public class ObjectMover : MonoBehaviour
             {
                 ySpeed= input.GetVertical() * speed;
             }
-        }
-
-        // Runs every frame regardless of the control mode, so the input component decides the
-        // speed in the end.
-        if (horizontal)
-        {
-            xSpeed = input.GetHorizontal() * speed;
-        }
-        if (vertical)
-        {
-            ySpeed = input.GetVertical() * speed;
         }
 
     }

@@ -57,7 +57,10 @@ public class PlayerController : MonoBehaviour
         timeOfCollision = Time.time;
         moveToDestInUpdate = true;
 		underCollision = false;
-		collisionAnimator.Reset();
+		if(collisionAnimator != null)
+		{
+			collisionAnimator.Reset();
+		}
 		
         if (ApplicationData.instance.userSetting.useDrag) {
             OnDragEvents(true);
@@ -252,7 +255,7 @@ public class PlayerController : MonoBehaviour
 			}
 			else if(Mathf.Abs(rigidbody2D.velocity.x) != 0)
 			{
-				requiredAngle = Mathf.Sign(rigidbody2D.velocity.x) * minAngle;
+				requiredAngle = -Mathf.Sign(rigidbody2D.velocity.x) * minAngle;
 			}
 			else
 			{
@@ -261,7 +264,7 @@ public class PlayerController : MonoBehaviour
 			
 			float reachInTime = 0.35f;
 			
-            requiredAngle = Mathf.LerpAngle(transform.rotation.z, requiredAngle, (Time.time - timeOfCollision) / reachInTime);
+            requiredAngle = Mathf.LerpAngle(Mathf.DeltaAngle(0, transform.rotation.eulerAngles.z), requiredAngle, (Time.time - timeOfCollision) / reachInTime);
 
             transform.rotation = Quaternion.Euler(0, 0, Mathf.Clamp(requiredAngle, -maxAngle, maxAngle));
 		}
@@ -269,7 +272,7 @@ public class PlayerController : MonoBehaviour
 		{
             float reachInTime = PLAYER_STAR_COLLISION_TIME;
 			
-			float requiredAngle = Mathf.LerpAngle(transform.rotation.z, 0, (Time.time - resetCollision) / reachInTime);
+			float requiredAngle = Mathf.LerpAngle(transform.rotation.eulerAngles.z, 0, (Time.time - resetCollision) / reachInTime);
 
             transform.rotation = Quaternion.Euler(0, 0, requiredAngle);
 		}

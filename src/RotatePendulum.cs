@@ -28,10 +28,10 @@ public class RotatePendulum : MonoBehaviour
 		switch(rotationAxis)
 		{
 		case RotationAxis.Y:
-			initialAngle = transform.rotation.y;
+			initialAngle = transform.rotation.eulerAngles.y;
 			break;
 		case RotationAxis.Z:
-			initialAngle = transform.rotation.z;
+			initialAngle = transform.rotation.eulerAngles.z;
 			break;
 		}
 		angleTilt = 0;

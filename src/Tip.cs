@@ -80,9 +80,10 @@ public class Tip : LayoverDialog {
 	
 	public void LateUpdate(){
 		// With no associated object, or with an inactive one, the tip closes immediately and
-		// raises TipCompleted.
+		// raises TipCompleted once.
 		if(associatedLife == null ||!associatedLife.activeInHierarchy){
 			DisableMe();
+			return;
 		}
 		
 		if(show){

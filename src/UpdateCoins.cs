@@ -15,10 +15,7 @@ public class UpdateCoins : MonoBehaviour {
         HandleNumCoinsChanged();
 	}
 
-    /// <summary>
-    /// Named Destroy rather than OnDestroy, so Unity does not call it on teardown by itself.
-    /// </summary>
-    void Destroy()
+    void OnDestroy()
     {
         if (CoinManager.instance != null)
         {
@@ -44,7 +41,7 @@ public class UpdateCoins : MonoBehaviour {
         if (guiText != null)
         {
             // The optional leading colon lets the counter follow a label such as a coin icon.
-            guiText.text = (addColon ? ":" : string.Empty) + Utility.getNumberString(value, true);
+            guiText.text = (addColon ? ":" : string.Empty) + Utility.getNumberString(value, useK);
         }
     }
 }

@@ -28,6 +28,14 @@ public class UseIncBuyCoins : MonoBehaviour {
         }
     }
 
+    void OnDestroy()
+    {
+        if (CoinManager.instance != null)
+        {
+            CoinManager.instance.IncBuyEventSubtracted -= HandleIncBuyEventSubtracted;
+        }
+    }
+
     void HandleIncBuyEventSubtracted(CoinEventsManager.IncBuyEvents eventValue, int counter)
     {
         if (eventValue == incBuyEventValue)

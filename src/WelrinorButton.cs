@@ -28,8 +28,7 @@ public class WelrinorButton : MonoBehaviour
 
     void Awake()
     {
-        // Stores the world position, but AdjustWidth later assigns it as the local position.
-        initialLocalPosition = transform.position;   
+        initialLocalPosition = transform.localPosition;   
     }
 
     void OnEnable()

@@ -4,7 +4,7 @@ public class WelrinorTime  {
 
     public static float getTime(bool timeScaleAgnostic = false)
     {
-        // Agnostic time restarts at each level load.
-        return timeScaleAgnostic ? Time.timeSinceLevelLoad : Time.time;
+        // Agnostic time is real time, which the time scale does not stop or slow.
+        return timeScaleAgnostic ? Time.realtimeSinceStartup : Time.time;
     }
 }

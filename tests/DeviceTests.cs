@@ -215,6 +215,22 @@ public class DeviceTests
 		Assert.Equal(1, Count("GameService: leaderboard"));
 		World.Run("wait 1", "tap 288 512");
 		Assert.Equal(2, Count("GameService: leaderboard"));
+		// On unscaled time, as under the help: the wait counts while time stands still.
+		Time.timeScale = 0;
+		World.Run("wait 1", "tap 288 512");
+		Assert.Equal(3, Count("GameService: leaderboard"));
+	}
+
+	[Fact]
+	public void AKeptObjectStaysOneAndDemoRecordingStartsWhenTheRecorderIsReady()
+	{
+		World.Start();
+		World.Run("wait 7", "add DontDestroy", "add DontDestroy", "add DemoRecording");
+		Assert.Single(EngineHost.Objects, g => g.name == "DontDestroy");
+		Everyplay.Initialize();
+		World.Run("frames 2");
+		Assert.True(Everyplay.IsRecording());
+		Assert.Equal(1, Application.loadedLevel);
 	}
 
 	[Fact]

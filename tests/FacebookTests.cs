@@ -254,6 +254,21 @@ public class FacebookTests
 	}
 
 	[Fact]
+	public void EachLoaderCalledLoggedOutLogsInAndThenLoads()
+	{
+		NewFbUtil();
+		foreach (string loader in new[] { "GetPermissions", "GetScore", "GetFriendsScoreBoard", "GetAchievements" })
+		{
+			FB.Logout();
+			controller = new Controller();
+			fbUtil = new FbUtil(controller);
+			typeof(FbUtil).GetMethod(loader).Invoke(fbUtil, null);
+			World.Run("frames 1");
+			Assert.True(controller.permissions != null || controller.score != null || controller.scores != null || controller.achievements != null, loader);
+		}
+	}
+
+	[Fact]
 	public void PostResultsMapErrorsTo403And400()
 	{
 		NewFbUtil();

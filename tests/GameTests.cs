@@ -131,14 +131,14 @@ public class GameTests
 	}
 
 	[Fact]
-	public void WavesOfFiveComeCloserThenPauseAndLaterWavesAreFaster()
+	public void WavesGrowFromSixComeCloserThenPauseAndLaterWavesAreFaster()
 	{
 		Round();
 		float start = Time.time;
 		List<float> times = new List<float>();
 		List<int> waves = new List<int>();
 		HashSet<GameObject> seen = new HashSet<GameObject>();
-		while (times.Count < 7)
+		while (times.Count < 8)
 		{
 			World.Run("frames 1");
 			foreach (GameObject e in GameObject.FindGameObjectsWithTag("Enemy"))
@@ -148,10 +148,10 @@ public class GameTests
 					waves.Add(e.GetComponent<Enemy>().waveNumber);
 				}
 		}
-		// From 2 s, 5 enemies 1.5 x 0.95 s apart; the next wave 3 s after the last, 5 % closer again.
-		float[] due = { 2f, 3.425f, 4.85f, 6.275f, 7.7f, 12.125f, 13.479f };
-		for (int i = 0; i < 7; i++) Assert.InRange(times[i], due[i] - 0.05f, due[i] + 0.05f);
-		Assert.Equal(new[] { 1, 1, 1, 1, 1, 2, 2 }, waves);
+		// From 2 s, 5 x 1.05 enemies (6) 1.5 x 0.95 s apart; the next wave 5.25 gaps and 3 s after the first, 5 % closer again.
+		float[] due = { 2f, 3.425f, 4.85f, 6.275f, 7.7f, 9.125f, 12.481f, 13.835f };
+		for (int i = 0; i < 8; i++) Assert.InRange(times[i], due[i] - 0.05f, due[i] + 0.05f);
+		Assert.Equal(new[] { 1, 1, 1, 1, 1, 1, 2, 2 }, waves);
 		// Placed above the road, clear of the others: +7 % speed a wave.
 		Assert.InRange(Put("Ufo", 1.5f, 9f, 1).rigidbody2D.velocity.y, -6.42f * 1.031f, -6.42f * 0.969f);
 		Assert.InRange(Put("Ufo", -1.5f, 9f, 10).rigidbody2D.velocity.y, -10.2f * 1.031f, -10.2f * 0.969f);
@@ -322,6 +322,12 @@ public class GameTests
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Contains("button Play", s);
 		Assert.False(s.Exists(l => l.StartsWith("text ScoreText") || l.StartsWith("text CoinsText")));
+		// Facebook covers the paused game and uncovers it: still paused, with play on screen.
+		((IFbUtil)Gc()).HideGame();
+		((IFbUtil)Gc()).ShowGame();
+		World.Run("frames 1");
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(Has("button Play"));
 		World.Run("click Play");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(Has("text ScoreText: 0") && Has("text CoinsText: 100"));

@@ -55,8 +55,12 @@ namespace Welrinor
 
         public virtual void OnDestroy()
         {
-            // Any destroy sets the flag, which silences later missing-instance errors.
-            applicationIsQuitting = true;
+            // Only the kept instance's destroy sets the flag, which silences later missing-instance
+            // errors; a copy destroying itself in Awake leaves it.
+            if (_instance == this)
+            {
+                applicationIsQuitting = true;
+            }
         }
         public virtual void OnApplicationQuit()
         {

@@ -78,6 +78,10 @@ namespace UnityEngine
         // Unity's order: about z, then x, then y.
         public static Quaternion Euler(float x, float y, float z) => Axis(Vector3.up, y) * Axis(Vector3.right, x) * Axis(Vector3.forward, z);
         public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
+        // The angles Euler takes, each 0 to 360.
+        public Vector3 eulerAngles => new Vector3(Deg(Math.Asin(Mathf.Clamp(2 * (w * x - y * z), -1f, 1f))),
+            Deg(Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y))), Deg(Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z))));
+        static float Deg(double rad) => Mathf.Repeat((float)(rad * 180 / Math.PI), 360f);
 
         public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t)

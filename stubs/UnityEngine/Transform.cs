@@ -27,7 +27,7 @@ namespace UnityEngine
         {
             get { var p = par is null ? new Vector3(1, 1, 1) : par.lossyScale; return new Vector3(p.x * lscale.x, p.y * lscale.y, p.z * lscale.z); }
         }
-        public Vector3 forward { get { return rotation * new Vector3(0, 0, 1); } }
+        public Vector3 up { get { return rotation * new Vector3(0, 1, 0); } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
