@@ -14,7 +14,7 @@ public class AnimateGuiText : MonoBehaviour {
 
 	public void SetValue(string _value) {
 		if ( !string.IsNullOrEmpty(_value)) {
-			value = (string) _value;
+			value = _value;
 			startTime = Time.time;
 			// For example, 40 characters at 16 per second gives ceil(2.5) = 3 seconds in total.
 			totalTime = (int) Mathf.Ceil(( (float) value.Length)/ (float) charPerSecond);

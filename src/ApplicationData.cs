@@ -77,7 +77,7 @@ public class ApplicationData : MonoBehaviour, IDownload {
 			TextDownloaded(PlayerPrefs.GetString(ConfigKey));
 		}
 
-		DownloadLib d = new DownloadLib (this, this as IDownload);
+		DownloadLib d = new DownloadLib (this, this);
 		d.DownloadTextAsync ("https://cdn.game.example/ref/unity/text/config.txt?t=" + DateTime.UtcNow.ToShortDateString ());
 
 	}

@@ -12,10 +12,10 @@ public class AttachEasyButton : MonoBehaviour {
 	void Start () {
 		Vector3 pos = easyButton.transform.position;
 		Debug.Log ("position = " + pos);
-		transform.position = (Vector2) new Vector2(pos.x + easyButton.Scale.x*width/2 + offsetX, pos.y+ easyButton.Scale.y*height/2 + offsetY);
+		transform.position = new Vector2(pos.x + easyButton.Scale.x*width/2 + offsetX, pos.y+ easyButton.Scale.y*height/2 + offsetY);
 		// This overwrites the line above, so only the texture size and the offsets decide the
 		// final position.
-		transform.position = (Vector2) new Vector2(pos.x + easyButton.NormalTexture.width / 2 + offsetX, pos.y+ easyButton.NormalTexture.height/2 + offsetY);
+		transform.position = new Vector2(pos.x + easyButton.NormalTexture.width / 2 + offsetX, pos.y+ easyButton.NormalTexture.height/2 + offsetY);
 
 	}
 	

@@ -148,7 +148,7 @@ public class CoinsUIManager : MonoBehaviour
 
         if (bonusEventValue != CoinEventsManager.BonusEvents.None)
         {
-            coinCountGUIText.text = Utility.getNumberString((int)CoinEventsManager.BonusEventInfo[(int)bonusEventValue].numCoins, true);
+            coinCountGUIText.text = Utility.getNumberString(CoinEventsManager.BonusEventInfo[(int)bonusEventValue].numCoins, true);
         }
         else if (incBuyEventValue != CoinEventsManager.IncBuyEvents.None)
         {

@@ -111,7 +111,7 @@ public class EnemyDragon : Enemy {
             AddScore();
 
             if(player != null) {
-                PlayerController playerCtrl = player.GetComponent<PlayerController>() as PlayerController;
+                PlayerController playerCtrl = player.GetComponent<PlayerController>();
                 if(playerCtrl != null)
                     playerCtrl.Collision(gameObject);
             }

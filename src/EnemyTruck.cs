@@ -104,7 +104,7 @@ public class EnemyTruck : Enemy {
             AddScore();
 
             if(player != null) {
-                PlayerController playerCtrl = player.GetComponent<PlayerController>() as PlayerController;
+                PlayerController playerCtrl = player.GetComponent<PlayerController>();
                 if(playerCtrl != null)
                     playerCtrl.Collision(gameObject);
             }

@@ -213,14 +213,12 @@ public class FbUtil {
         }
         JSONArray dataList = json["data"].AsArray;
         if (dataList != null && dataList.Count > 0) {
-            JSONArray jarray = dataList;
-
             bool basic         = false;
             bool email         = false;
             bool friends       = false;
             bool write         = false;
-            for (int i = 0; i < jarray.Count; i++) {
-                JSONNode joson = jarray[i];
+            for (int i = 0; i < dataList.Count; i++) {
+                JSONNode joson = dataList[i];
                 // ToString keeps the JSON quotes, so exact comparison would fail; the checks below
                 // use Contains instead.
                 string permission = joson["permission"].ToString();

@@ -530,8 +530,7 @@ public class GameController : MonoBehaviour, IFbUtil
 	{
 		// The editor writes the file next to the project, while devices write it under
 		// persistentDataPath, so the read path has to match where CaptureScreenshot writes.
-		string path = Application.isEditor ? SCREENSHOT_FILENAME : System.IO.Path.Combine(Application.persistentDataPath, SCREENSHOT_FILENAME);
-		return path;
+		return Application.isEditor ? SCREENSHOT_FILENAME : System.IO.Path.Combine(Application.persistentDataPath, SCREENSHOT_FILENAME);
 	}
 
 	private IEnumerator PostScreenshot()

@@ -186,10 +186,10 @@ public class GameOverController : MonoBehaviour {
 		LocalAnalytics.instance.getEvent(LocalAnalytics.ProfilerEventType.NUM_TIMES).Increment();
 			// The short delay lets the buttons and background appear before the interstitial
 			// covers them.
-			Invoke("ShowAd", (float) 0.25);
+			Invoke("ShowAd", 0.25f);
 
 		// Slow down the game
-		Time.timeScale = (float) 0.5;
+		Time.timeScale = 0.5f;
 	}
 
 	private void ShowAd() {
@@ -307,24 +307,23 @@ public class GameOverController : MonoBehaviour {
 		}
 
 		if (showAchievement) {
-			Welrinor.Achievement UAchievement = achievementInfo;
 			GUILayout.BeginHorizontal(GUI.skin.GetStyle("achievementWindow"), GUILayout.Height(heightOfBground));
 			GUILayout.Space(marginLeftImage);
 			GUILayout.BeginVertical ();
 			GUILayout.Space (marginTop);
 			// Achievements without an image skip the box but keep the margins, so the text column
 			// stays aligned.
-			if(UAchievement.image != null)
-				GUILayout.Box (UAchievement.image, GUI.skin.GetStyle("boxImage"), GUILayout.Width (widthOfPic), GUILayout.Height (heightOfPic));
+			if(achievementInfo.image != null)
+				GUILayout.Box (achievementInfo.image, GUI.skin.GetStyle("boxImage"), GUILayout.Width (widthOfPic), GUILayout.Height (heightOfPic));
 			GUILayout.FlexibleSpace();
 			GUILayout.Space (marginBottom);
 			GUILayout.EndVertical ();
 			GUILayout.Space(marginLeftText);
 			GUILayout.BeginVertical ();
 			GUILayout.Space (marginTop);
-			GUILayout.Label (UAchievement.name, GUI.skin.GetStyle("subHeading"), GUILayout.MaxHeight(heightOfName));
+			GUILayout.Label (achievementInfo.name, GUI.skin.GetStyle("subHeading"), GUILayout.MaxHeight(heightOfName));
 			GUILayout.FlexibleSpace();
-			GUILayout.Label (UAchievement.description, GUI.skin.GetStyle("label"), GUILayout.MaxHeight(heightOfDescription));
+			GUILayout.Label (achievementInfo.description, GUI.skin.GetStyle("label"), GUILayout.MaxHeight(heightOfDescription));
 			GUILayout.Space (marginBottom);
 			GUILayout.EndVertical ();
 			//Add space between texts and right margin

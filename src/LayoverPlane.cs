@@ -89,9 +89,9 @@ public class LayoverPlane : MonoBehaviour {
 		if(mySkin != null) {
 			GUI.skin = mySkin;
 		}
-		aWidth = width * (float)vWidth;
-		aHeight = height * (float)vHeight;
-		aPivot = new Vector2(pivot.x * (float)vWidth, pivot.y * (float)vHeight);
+		aWidth = width * vWidth;
+		aHeight = height * vHeight;
+		aPivot = new Vector2(pivot.x * vWidth, pivot.y * vHeight);
 		GUILayout.BeginArea(new Rect(aPivot.x, aPivot.y, aWidth, aHeight),GUI.skin.GetStyle("window"));
 		GUILayout.BeginVertical();
 		GUILayout.Space(buttonTopMargin * height);

@@ -121,9 +121,7 @@ public class Setting : LayoverPlane{
 	/// </summary>
 	private string getString(float fnum)
 	{
-		int num = (int)fnum;
-
-		return num.ToString();
+		return ((int)fnum).ToString();
 	}
 	
 	void OnGUI() {
