@@ -87,7 +87,7 @@ public class AlightLeft : MonoBehaviour{
         }
     }
 
-	public float CalculateUnityWidth(float myHeight = 1024)
+	public float CalculateUnityWidth(float myHeight = GAME_HEIGHT)
     {
         return myHeight * Screen.width / Screen.height;
     }

@@ -55,7 +55,7 @@ public class CoinSpawner : MonoBehaviour
             }
             else
             {
-                prevCoinX = Mathf.Clamp(Random.Range(prevCoinX.Value - 1f, prevCoinX.Value + 1f), -1.96f, 1.96f);
+                prevCoinX = Mathf.Clamp(Random.Range(prevCoinX.Value - CONSECUTIVE_COIN_MAX_X_GAP, prevCoinX.Value + CONSECUTIVE_COIN_MAX_X_GAP), -1.96f, 1.96f);
             }
             Vector3 spawnPos = new Vector3(prevCoinX.Value, transform.position.y, 0);
             Instantiate(enemies[getEnemyIndex()], spawnPos, transform.rotation);

@@ -63,7 +63,7 @@ public class EnemyDragon : Enemy {
             float distance = gameObject.transform.localPosition.y - player.transform.localPosition.y;
 
             // Being more than 0.85 below the player counts as passed.
-            if(distance < -0.85f && !playerCrossed) {
+            if(distance < -crossingDistanceY && !playerCrossed) {
                 AddScore();
             }
 

@@ -59,7 +59,7 @@ public class EnemyTruck : Enemy {
 
             // The window is from 3 above to 0.85 below the player. The push happens only once per
             // truck.
-            if(distance < 3f && distance > -0.85f) {
+            if(distance < 3f && distance > -crossingDistanceY) {
                 if(!truckSlided) {
                     rigidbody2D.AddForce(new Vector2(-pushForce * GetImpactDirection(player).x, 0), ForceMode2D.Force);
                     truckSlided = true;
@@ -72,7 +72,7 @@ public class EnemyTruck : Enemy {
                         spotLight.SetActive(true);
                 }
             }
-            else if(distance < -0.85f && !playerCrossed) {
+            else if(distance < -crossingDistanceY && !playerCrossed) {
                 AddScore();
             }
         }

@@ -66,7 +66,7 @@ public class EnemyUfo : Enemy {
         if(player != null && player.activeInHierarchy) {
             float distance = gameObject.transform.localPosition.y - player.transform.localPosition.y;
 
-            if(distance < -0.85f) {
+            if(distance < -crossingDistanceY) {
                 if(gameController != null)
                     gameController.AddScore(passScore);
                 playerCrossed = true;

@@ -203,7 +203,7 @@ public class GameOverController : MonoBehaviour {
 		// Not reaching in Start() so put in update instead
 		if (EscapeButtonCheck.IsEscape()) {
 			// Escape leaves to scene index 3, while the menu button loads scene index 2.
-			Application.LoadLevel(3);
+			Application.LoadLevel(ApplicationData.GAME_LEVEL);
 		}
 	}
 
@@ -220,7 +220,7 @@ public class GameOverController : MonoBehaviour {
 	public void MenuButtonClick()
 	{
 		WelrinorGoogleAnalytics.instance.TrackEvent ("Button", "MenuButton");
-		Application.LoadLevel (2);
+		Application.LoadLevel (ApplicationData.MAIN_MENU_LEVEL);
 	}
 
 	/// <summary>

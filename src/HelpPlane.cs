@@ -37,7 +37,7 @@ public class HelpPlane : MonoBehaviour {
 
 	private void SettingButtonPressed() {
 		ApplicationData.instance.mainMenuUrlParams.startSetting = true;
-		Application.LoadLevel (2);
+		Application.LoadLevel (ApplicationData.MAIN_MENU_LEVEL);
 	}
 
 	private void CloseButtonPressed() {
@@ -57,7 +57,7 @@ public class HelpPlane : MonoBehaviour {
 	// Update is called once per frame
 	public void LateUpdate () {
 		if(EscapeButtonCheck.IsEscape()){
-			Application.LoadLevel(2);
+			Application.LoadLevel(ApplicationData.MAIN_MENU_LEVEL);
 		}
 		
 		// Any finished touch anywhere closes the overlay, once; the position is not checked.

@@ -24,11 +24,11 @@ public class LoadAppData : MonoBehaviour {
 		// Scene 1 is loaded when the start bonus should show, otherwise scene 2.
 		if(CoinEventsManager.CheckVisibility(CoinEventsManager.BonusEvents.StartBonus)) 
 		{
-			Application.LoadLevel(1);
+			Application.LoadLevel(ApplicationData.BONUS_LEVEL);
 		}
 		else 
 		{
-			Application.LoadLevel(2);
+			Application.LoadLevel(ApplicationData.MAIN_MENU_LEVEL);
 		}
 	}
 }

@@ -430,7 +430,7 @@ public class MainMenuController : MonoBehaviour, IFbUtil
         ApplicationData.instance.playerName = playerName;
         ApplicationData.instance.topScore = playerTopScore;
         // Loads the game scene by build index, so the build scene order must keep it at 3.
-        Application.LoadLevel(3);
+        Application.LoadLevel(ApplicationData.GAME_LEVEL);
     }
 
     public void FbLoginWrite()
