@@ -51,8 +51,8 @@ public class AlightLeft : MonoBehaviour{
 
         float unityGameWidth = CalculateUnityWidth(GAME_HEIGHT);
         // Left screen edge in world units, e.g. a 768x1024 screen gives 768 wide and -3.84.
-        float halfWidth = -unityGameWidth / (2 * UNIT_TO_PIXEL);
-        finalPosX = halfWidth + pixelOffset / UNIT_TO_PIXEL;
+        float leftEdgeX = -unityGameWidth / (2 * UNIT_TO_PIXEL);
+        finalPosX = leftEdgeX + pixelOffset / UNIT_TO_PIXEL;
         transform.position = new Vector3(finalPosX, transform.position.y, transform.position.z);
     }
 

@@ -211,7 +211,7 @@ public class ApplicationData : MonoBehaviour, IDownload {
 		public bool useLight = true;
 		public int hSpeedValue;
 		public bool useDrag;
-		public void ReadFromPrefabs() {
+		public void ReadFromPrefs() {
 			ApplicationData.instance.userSetting.musicOn = PlayerPrefs.GetString("SETTING_MUSIC", bool.TrueString) == bool.TrueString;
 			ApplicationData.instance.userSetting.useLight = PlayerPrefs.GetString("SETTING_LIGHT", bool.TrueString) == bool.TrueString;
 			ApplicationData.instance.userSetting.recordingOn = PlayerPrefs.GetString("SETTING_RECORDING", bool.TrueString) == bool.TrueString;

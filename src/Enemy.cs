@@ -150,18 +150,18 @@ public class Enemy : MonoBehaviour
 	{
 		// The explosion appears only if some child renderer is on screen, so enemies dying off
 		// camera leave no effect.
-		Renderer[] exists = gameObject.GetComponentsInChildren<Renderer>();
-		bool render = false; 
-		foreach(Renderer render_t in exists)
+		Renderer[] renderers = gameObject.GetComponentsInChildren<Renderer>();
+		bool anyVisible = false; 
+		foreach(Renderer childRenderer in renderers)
 		{
-			if(render_t.isVisible)
+			if(childRenderer.isVisible)
 			{
-				render = true;
+				anyVisible = true;
 				break;
 			}
 		}
 		
-		if ( render && explosion != null)
+		if ( anyVisible && explosion != null)
 			Instantiate(explosion, transform.position, Quaternion.identity);
 		Destroy(gameObject);
 	}

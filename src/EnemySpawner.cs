@@ -29,7 +29,7 @@ public class EnemySpawner : MonoBehaviour {
     const float waveDelay = 3f;
     const float initialStartDelay = 2f;
 
-    const int SLOW_DOWN_AT_FIBO_WAVE_NUM = 5;
+    const int SLOW_DOWN_WAVE_INTERVAL = 5;
     int nextSlowDownWaveNumber;
 
     private const int SLOW_DOWN_PERCENT = 20;
@@ -38,7 +38,7 @@ public class EnemySpawner : MonoBehaviour {
     void Start() {
         spawnDelay = spawnDelayInitial;
         numEnemyPerWave = numEnemyPerWaveInitial;
-        nextSlowDownWaveNumber = SLOW_DOWN_AT_FIBO_WAVE_NUM;
+        nextSlowDownWaveNumber = SLOW_DOWN_WAVE_INTERVAL;
         // Sum used by getEnemyIndex. It must match enemyWeight, so weights are read only here.
         for(int i = 0; i < enemyWeight.Length; i++) {
             totalEnemyWeight += enemyWeight[i];
@@ -46,14 +46,14 @@ public class EnemySpawner : MonoBehaviour {
         Invoke("SpawnWave", initialStartDelay);
     }
 
-    public void StartSpawningEnemies(int m_numWave) {
-        numWave = m_numWave;
+    public void StartSpawningEnemies(int waveNumber) {
+        numWave = waveNumber;
         Invoke("SpawnWave", initialStartDelay);
         spawnDelay = maxSpawnDelay;
     }
 
-    void SetDifficultyLevel(int m_numWave) {
-        numWave = m_numWave;
+    void SetDifficultyLevel(int waveNumber) {
+        numWave = waveNumber;
     }
 
     /// <summary>
@@ -112,7 +112,7 @@ public class EnemySpawner : MonoBehaviour {
     private void CheckForSlowDownWaveNumber() {
         if(numWave == nextSlowDownWaveNumber) {
             numWave = Mathf.Max(1, (int)Utility.AddPercent(-SLOW_DOWN_PERCENT, numWave));
-            nextSlowDownWaveNumber += SLOW_DOWN_AT_FIBO_WAVE_NUM;
+            nextSlowDownWaveNumber += SLOW_DOWN_WAVE_INTERVAL;
         }
 
     }

@@ -218,11 +218,11 @@ public class FbUtil {
             bool friends       = false;
             bool write         = false;
             for (int i = 0; i < dataList.Count; i++) {
-                JSONNode joson = dataList[i];
+                JSONNode entry = dataList[i];
                 // ToString keeps the JSON quotes, so exact comparison would fail; the checks below
                 // use Contains instead.
-                string permission = joson["permission"].ToString();
-                string status = joson["status"].ToString();
+                string permission = entry["permission"].ToString();
+                string status = entry["status"].ToString();
                 if (!string.IsNullOrEmpty(permission) && !string.IsNullOrEmpty(status) && status.Contains("granted")) {
                     // Contains does substring matching, so any granted name containing "email" or
                     // one of the other constants sets that flag.

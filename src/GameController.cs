@@ -591,27 +591,27 @@ public class GameController : MonoBehaviour, IFbUtil
 	/// example, 30 bumps with Massacrer locked and Slayer unlocked posts Assassin, and Hunter waits
 	/// for a later round.
 	/// </summary>
-	private bool UnlockKillCount(int numSmartAliensKilled)
+	private bool UnlockKillCount(int numBumps)
 	{
-		if(numSmartAliensKilled >= 500 && !appData.IsAchievementUnlocked(ACHIEVEMENT_BUMP_MASSACRER))
+		if(numBumps >= 500 && !appData.IsAchievementUnlocked(ACHIEVEMENT_BUMP_MASSACRER))
 		{
 			PostAchievement(ACHIEVEMENT_BUMP_MASSACRER);
 			url = ACHIEVEMENT_BUMP_MASSACRER;
 			return true;
 		}
-		else if(numSmartAliensKilled >= 25 && !appData.IsAchievementUnlocked(ACHIEVEMENT_BUMP_SLAYER))
+		else if(numBumps >= 25 && !appData.IsAchievementUnlocked(ACHIEVEMENT_BUMP_SLAYER))
 		{
 			PostAchievement(ACHIEVEMENT_BUMP_SLAYER);
 			url = ACHIEVEMENT_BUMP_SLAYER;
 			return true;
 		}
-		else if(numSmartAliensKilled >= 10 && !appData.IsAchievementUnlocked(ACHIEVEMENT_BUMP_ASSASSIN))
+		else if(numBumps >= 10 && !appData.IsAchievementUnlocked(ACHIEVEMENT_BUMP_ASSASSIN))
 		{
 			PostAchievement(ACHIEVEMENT_BUMP_ASSASSIN);
 			url = ACHIEVEMENT_BUMP_ASSASSIN;
 			return true;
 		}
-		else if(numSmartAliensKilled >= 1 && !appData.IsAchievementUnlocked(ACHIEVEMENT_BUMP_HUNTER))
+		else if(numBumps >= 1 && !appData.IsAchievementUnlocked(ACHIEVEMENT_BUMP_HUNTER))
 		{
 			PostAchievement(ACHIEVEMENT_BUMP_HUNTER);
 			url = ACHIEVEMENT_BUMP_HUNTER;

@@ -74,14 +74,14 @@ public class LeaderBoard: MonoBehaviour {
 	private void PopulateDummyData()
 	{
 		string TEST_GAME_ID = TextStrings.GameNameText;
-		string MALE = "dummy type";
+		string DUMMY_TYPE = "dummy type";
 		dummyScores = new List<ScoreInfo>();
-		dummyScores.Add(new ScoreInfo (TextStrings.DummyNames.Female1, "girl1", TEST_GAME_ID, FB.AppId, 60, MALE));
-		dummyScores.Add(new ScoreInfo (TextStrings.DummyNames.Male1,   "male1", TEST_GAME_ID, FB.AppId, 50, MALE));
-		dummyScores.Add(new ScoreInfo (TextStrings.DummyNames.Female2, "cat2",  TEST_GAME_ID, FB.AppId, 40, MALE));
-		dummyScores.Add(new ScoreInfo (TextStrings.DummyNames.Male2,   "man",   TEST_GAME_ID, FB.AppId, 30, MALE));
-		dummyScores.Add(new ScoreInfo (TextStrings.DummyNames.Female3, "dog1",  TEST_GAME_ID, FB.AppId, 20, MALE));
-		dummyScores.Add(new ScoreInfo (TextStrings.DummyNames.Male3,   "boy2",  TEST_GAME_ID, FB.AppId, 10, MALE));
+		dummyScores.Add(new ScoreInfo (TextStrings.DummyNames.Female1, "girl1", TEST_GAME_ID, FB.AppId, 60, DUMMY_TYPE));
+		dummyScores.Add(new ScoreInfo (TextStrings.DummyNames.Male1,   "male1", TEST_GAME_ID, FB.AppId, 50, DUMMY_TYPE));
+		dummyScores.Add(new ScoreInfo (TextStrings.DummyNames.Female2, "cat2",  TEST_GAME_ID, FB.AppId, 40, DUMMY_TYPE));
+		dummyScores.Add(new ScoreInfo (TextStrings.DummyNames.Male2,   "man",   TEST_GAME_ID, FB.AppId, 30, DUMMY_TYPE));
+		dummyScores.Add(new ScoreInfo (TextStrings.DummyNames.Female3, "dog1",  TEST_GAME_ID, FB.AppId, 20, DUMMY_TYPE));
+		dummyScores.Add(new ScoreInfo (TextStrings.DummyNames.Male3,   "boy2",  TEST_GAME_ID, FB.AppId, 10, DUMMY_TYPE));
 
 		foreach (ScoreInfo score in dummyScores) 
 		{

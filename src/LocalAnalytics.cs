@@ -129,7 +129,7 @@ public class LocalAnalytics : MonoBehaviour
 		// If the app was already paused, the session was saved on pause; saving again would count
 		// it twice.
 		if(!pauseStatus) {
-			SavePrefabs();
+			SavePrefs();
 		}
 	}
 	
@@ -137,7 +137,7 @@ public class LocalAnalytics : MonoBehaviour
 	{
 		this.pauseStatus = pauseStatus;
 		if(pauseStatus) {
-			SavePrefabs();
+			SavePrefs();
 		}
 		else {
 			// On resume the timer restarts, so paused time is not added to play time.
@@ -145,7 +145,7 @@ public class LocalAnalytics : MonoBehaviour
 		}
 	}
 	
-	void SavePrefabs() 
+	void SavePrefs() 
 	{
 		float timeInMinutes = (Time.time - startTime) / 60f;
 		// Each save counts one session and adds the minutes since startTime, e.g. 90 s adds 1.5.

@@ -238,7 +238,7 @@ public class MainMenuController : MonoBehaviour, IFbUtil
         settingPlaneObj.SetActive(false);
 	}
 
-    void ReadAchievementsFromPreFab()
+    void ReadAchievementsFromPrefs()
     {
         foreach (Welrinor.Achievement achievement in ApplicationData.instance.achievements)
         {
@@ -251,9 +251,9 @@ public class MainMenuController : MonoBehaviour, IFbUtil
         }
     }
 
-    public void ReadSettingsPrefabs()
+    public void ReadSettingsPrefs()
     {
-        ApplicationData.instance.userSetting.ReadFromPrefabs();
+        ApplicationData.instance.userSetting.ReadFromPrefs();
         if (backgroundMusic != null)
         {
             backgroundMusic.Toggle(ApplicationData.instance.userSetting.musicOn);
@@ -268,7 +268,7 @@ public class MainMenuController : MonoBehaviour, IFbUtil
         playerName = PlayerPrefs.GetString("LOCAL_NAME_KEY", playerName);
         playerTopScore = ObscuredPrefs.GetInt("LOCAL_TOPSCORE_KEY", 0);
 
-        ReadAchievementsFromPreFab();
+        ReadAchievementsFromPrefs();
 
         string fbPermission = PlayerPrefs.GetString("FB_PERMISSIONS_KEY", "false");
         if (fbPermission == bool.TrueString)
@@ -282,7 +282,7 @@ public class MainMenuController : MonoBehaviour, IFbUtil
         Time.timeScale = 1;
         fbUtil = new FbUtil(this, true, true, true, true, true);
 
-        ReadSettingsPrefabs();
+        ReadSettingsPrefs();
         WelrinorGoogleAnalytics.instance.TrackAppview("MainMenu");
         // When returning from the shop, the settings plane opens at once and the rating tip and ad
         // are skipped.

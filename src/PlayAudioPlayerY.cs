@@ -5,7 +5,7 @@ public class PlayAudioPlayerY : MonoBehaviour
     public float playerDistanceY;
     GameObject player;
     GameController gc;
-    bool playedHonk;
+    bool scoreAdded;
 
     void Start()
     {
@@ -15,12 +15,12 @@ public class PlayAudioPlayerY : MonoBehaviour
         {
             gc = gcGlobal.GetComponent<GameController>();
         }
-        playedHonk = false;
+        scoreAdded = false;
     }
 
     void FixedUpdate()
     {
-        if (!playedHonk && player != null && player.activeInHierarchy)
+        if (!scoreAdded && player != null && player.activeInHierarchy)
         {
             // Signed vertical gap; it also goes negative once the object is below the player, so
             // that still passes the check.
@@ -28,13 +28,13 @@ public class PlayAudioPlayerY : MonoBehaviour
 
             if (distance < playerDistanceY)
             {
-                // Without a GameController the score is never added and playedHonk stays false, so
+                // Without a GameController the score is never added and scoreAdded stays false, so
                 // the check repeats.
                 if (gc != null)
                 {
                     // Awards 10 points once.
                     gc.AddScore(10);
-                    playedHonk = true;
+                    scoreAdded = true;
                 }
             }
         }

@@ -293,9 +293,9 @@ public class PlayerController : MonoBehaviour
 	public void Collision(GameObject go){
 		
         // In star mode the push is a quarter as strong and recovery takes 0.3 s instead of 1.4 s.
-        float iOSBubbleForceIfNeeded = ApplicationData.instance.isPlayerStar ? 0.25f : 1f;
+        float starForceScale = ApplicationData.instance.isPlayerStar ? 0.25f : 1f;
 
-		rigidbody2D.AddForce(iOSBubbleForceIfNeeded * COLLISION_FORCE * GetZVector(transform.position - go.transform.position).normalized, ForceMode2D.Force);
+		rigidbody2D.AddForce(starForceScale * COLLISION_FORCE * GetZVector(transform.position - go.transform.position).normalized, ForceMode2D.Force);
 		
 		underCollision = true;
 		timeOfCollision = Time.time;

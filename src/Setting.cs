@@ -96,7 +96,7 @@ public class Setting : LayoverPlane{
 		// Settings are reloaded only when something was written.
 		if(prefChanged)
 		{
-			mainMenu.ReadSettingsPrefabs();
+			mainMenu.ReadSettingsPrefs();
 		}
 	}
 	
